@@ -242,6 +242,7 @@ public class HelpContral : MonoBehaviour {
 	void Update()
 	{
 		MobileInput();
+		DesktopInput();
 
 		// 用ESC退出游戏
 		if (Input.GetKey(KeyCode.Escape))
@@ -545,8 +546,11 @@ public class HelpContral : MonoBehaviour {
 	/// </summary>
 	public void show_rabit()
 	{
-		StopCoroutine("OnThunderClicked");
-		StopCoroutine("OnLandmineClicked");
+		StopCoroutine("OnThunderClickedBody");
+		StopCoroutine("OnLandmineClickedBody");
+		StopCoroutine("OnFreezeClickedBody");
+		StopCoroutine("OnShacklesClickedBody");
+		StopCoroutine("OnSuperClickedBody");
 
 		if (about_state != 2)
 		{

@@ -517,6 +517,12 @@ public class Map {
 		return new Vector2(x, y);
 	}
 	
+	public enum GridType { Land, Tower, Obstacle, Rabbit, StartPoint, Portal, BePlanted }
+	
+	public Route[] GetRoutes() {
+		return routes;
+	}
+	
 	public struct PortalValue {
 		public Integer2 grid;
 		public int direction;

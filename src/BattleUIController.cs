@@ -1,0 +1,270 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+public class BattleUIController : MonoBehaviour
+{
+	//Charge towers, in the order of Profile.chargeTowerUnlocked
+	private static string[] chargeTowers = new string[]
+	{
+		"RedBull", "Battery", "Laser", "BoomerangLauncher", "Generator", "CoinTree"
+	};
+	//Skills, in the order of Profile.skillUnlocked
+	private static string[] skillNames = new string[]
+	{
+		"Thunder", "Landmine", "Freeze", "Shackles", "Super"
+	};
+
+	/** 
+	 * Keep the lock-on indicator on its moving entity
+	 */
+	void Update()
+	{
+		DamageableEntity lockOn = GameManager.GetInstance().GetLockOn();
+		if (lockOn != null && ResAndObj.lockOnIndicator != null)
+			PlaceLockOnIndicator(lockOn);
+	}
+
+	/** 
+	 * Top bar
+	 */
+	public void ResetTopBar()
+	{
+		//Minute mode counts time, the others lives and waves
+		bool minute = GameManager.GetInstance().GetMode() == 2;
+		ResAndObj.topTime.gameObject.SetActive(minute);
+		ResAndObj.topLives.gameObject.SetActive(!minute);
+		ResAndObj.topWave.gameObject.SetActive(!minute);
+		if (minute)
+			ResetTopTime();
+		else
+		{
+			ResetTopLife();
+			ResetTopWave();
+		}
+		ResetTopGameSpeed();
+		OnGoldChanged();
+	}
+
+	public void ResetTopGameSpeed()
+	{
+		SetText(ResAndObj.topSpeed, "x" + GameManager.GetInstance().GetGameSpeed());
+	}
+
+	public void ResetTopTime()
+	{
+		//Fixed steps to seconds, rounded up
+		int seconds = Mathf.CeilToInt(GameManager.GetInstance().GetTimeLeft() * Time.fixedDeltaTime);
+		SetText(ResAndObj.topTime, "Time " + seconds);
+	}
+
+	public void ResetTopLife()
+	{
+		SetText(ResAndObj.topLives, "Lives " + GameManager.GetInstance().GetLives());
+	}
+
+	public void ResetTopWave()
+	{
+		GameManager gm = GameManager.GetInstance();
+		SetText(ResAndObj.topWave, "Wave " + (gm.GetWave() + 1) + "/" + gm.GetWaveNumber());
+	}
+
+	public void OnGoldChanged()
+	{
+		SetText(ResAndObj.topGold, "Gold " + GameManager.GetInstance().GetGold());
+	}
+
+	/** 
+	 * Skill bar: counts, or locked
+	 */
+	public void ResetSkillBar()
+	{
+		Profile profile = GameManager.GetInstance().profile;
+		int[] counts = new int[]
+		{
+			profile.thunder, profile.landmine, profile.freeze, profile.shackles, profile.super
+		};
+		for (int i = 0; i < skillNames.Length; i++)
+		{
+			if (profile.skillUnlocked[i])
+				SetText(ResAndObj.skillTexts[i], skillNames[i] + " " + counts[i]);
+			else
+				SetText(ResAndObj.skillTexts[i], skillNames[i] + " locked");
+		}
+	}
+
+	public void SkillMenuClose()
+	{
+		ResAndObj.skillMenu.gameObject.SetActive(false);
+	}
+
+	public void ClearActionMenu()
+	{
+		ResAndObj.actionMenu.gameObject.SetActive(false);
+	}
+
+	public void ClearCenterBar()
+	{
+		ResAndObj.centerBar.gameObject.SetActive(false);
+	}
+
+	/** 
+	 * Hide every dialog: one shows at a time
+	 */
+	public void InitDialog()
+	{
+		ResAndObj.towerSelectDialog.gameObject.SetActive(false);
+		ResAndObj.victoryDialog.gameObject.SetActive(false);
+		ResAndObj.failedDialog.gameObject.SetActive(false);
+		ResAndObj.reviveDialog.gameObject.SetActive(false);
+		ResAndObj.skillResult.gameObject.SetActive(false);
+	}
+
+	/** 
+	 * How many towers the level takes, and the towers on offer
+	 */
+	public void ShowTowerSelectDialog()
+	{
+		GameManager gm = GameManager.GetInstance();
+		List<string> offer = new List<string>();
+		foreach (string type in DataDictionary.GetInstance().GetList(gm.towerXml))
+		{
+			//A charge tower only once unlocked
+			int chargeIndex = Array.IndexOf(chargeTowers, type);
+			if (chargeIndex >= 0 && !gm.profile.chargeTowerUnlocked[chargeIndex])
+				continue;
+			offer.Add(type);
+		}
+		SetText(ResAndObj.towerSelectDialog, "Towers " + gm.GetTowerNumber() + ": " + string.Join(" ", offer));
+		InitDialog();
+		ResAndObj.towerSelectDialog.gameObject.SetActive(true);
+	}
+
+	public void ShowVictory()
+	{
+		GameManager gm = GameManager.GetInstance();
+		SetText(ResAndObj.victoryDialog, "Victory Stars " + gm.GetStarNumber() + " Score " + gm.GetScore());
+		InitDialog();
+		ResAndObj.victoryDialog.gameObject.SetActive(true);
+	}
+
+	public void ShowFailed()
+	{
+		SetText(ResAndObj.failedDialog, "Failed");
+		InitDialog();
+		ResAndObj.failedDialog.gameObject.SetActive(true);
+	}
+
+	public void ShowReviveDialog()
+	{
+		SetText(ResAndObj.reviveDialog, "Revive?");
+		InitDialog();
+		ResAndObj.reviveDialog.gameObject.SetActive(true);
+	}
+
+	/** 
+	 * Revive bought or not
+	 */
+	public void OnReviveBuyResult(bool paid)
+	{
+		ResAndObj.reviveDialog.gameObject.SetActive(false);
+		if (paid)
+		{
+			GameManager.GetInstance().Revive();
+			GameManager.GetInstance().GamePause(false);
+		}
+		else
+			GameManager.GetInstance().GameOver();
+	}
+
+	public void OnSkillUnlockResult(bool unlocked)
+	{
+		ResetSkillBar();
+		SetText(ResAndObj.skillResult, unlocked ? "Skill unlocked" : "Skill not unlocked");
+		ResAndObj.skillResult.gameObject.SetActive(true);
+	}
+
+	/** 
+	 * Lock-on indicator
+	 */
+	public void SetLockOnIndicator(DamageableEntity entity)
+	{
+		PlaceLockOnIndicator(entity);
+		ResAndObj.lockOnIndicator.SetActive(true);
+	}
+
+	public void HideLockOnIndicator()
+	{
+		ResAndObj.lockOnIndicator.SetActive(false);
+	}
+
+	private void PlaceLockOnIndicator(DamageableEntity entity)
+	{
+		Vector2 position = entity.GetPosition();
+		ResAndObj.lockOnIndicator.transform.localPosition = new Vector3(position.x, position.y, -60f);
+	}
+
+	/** 
+	 * An item picked up: its name is TYPE_WEIGHTS
+	 */
+	public void OnItemClicked(tk2dUIItem item)
+	{
+		string[] parts = item.name.Split('_');
+		GameManager.GetInstance().PickUpItem(item.transform.localPosition, int.Parse(parts[1]), parts[0]);
+		GameManager.GetInstance().RemoveItemObject(item.gameObject);
+		item.OnClickUIItem -= OnItemClicked;
+		GameObjectPool.GetInstance().Return("Item", item.gameObject);
+	}
+
+	/** 
+	 * Guide dismissed: its objects go, play resumes
+	 */
+	public void GuideContinue()
+	{
+		foreach (Transform child in ResAndObj.guide)
+			Destroy(child.gameObject);
+		GameManager.GetInstance().GamePause(false);
+	}
+
+	/** 
+	 * Centre bar messages
+	 */
+	private IEnumerator ShowCenterLast()
+	{
+		ShowCenter("Last wave!");
+		for (int i = 0; i < 100; i++)
+			yield return 0;
+		ClearCenterBar();
+	}
+
+	private IEnumerator ShowCenterObstacleClear()
+	{
+		ShowCenter("All obstacles cleared!");
+		for (int i = 0; i < 100; i++)
+			yield return 0;
+		ClearCenterBar();
+	}
+
+	private IEnumerator ShowBossClear(int bossIndex)
+	{
+		//The boss's type is its place among EnemyData's bosses
+		string bossType = DataDictionary.GetInstance().GetList(GameManager.GetInstance().enemyXml, "Bosses")[bossIndex];
+		ShowCenter(bossType + " defeated!");
+		for (int i = 0; i < 100; i++)
+			yield return 0;
+		ClearCenterBar();
+	}
+
+	private void ShowCenter(string message)
+	{
+		SetText(ResAndObj.centerBar, message);
+		ResAndObj.centerBar.gameObject.SetActive(true);
+	}
+
+	private void SetText(tk2dTextMesh textMesh, string text)
+	{
+		textMesh.text = text;
+		textMesh.Commit();
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class themscontral : MonoBehaviour
+{
+	private string[] stages = {"Rainforest", "Snowfield", "Volcano", "Desert", "Seabed", "Swamp"};
+
+	void Start()
+	{
+		ShowStages();
+	}
+
+	//购买结果
+	public void OnBuyResult(bool flag)
+	{
+		SetText("Result", flag ? "Purchase done" : "Purchase failed");
+		ShowStages();
+	}
+
+	//开放的场景
+	private void ShowStages()
+	{
+		Profile profile = UIMidlt.myMidlt.getProfile();
+		for (int i = 0; i < stages.Length; i++)
+			SetText(stages[i], stages[i] + ": " + (profile.levelProgress[0][i] > 0 ? "open" : "locked"));
+	}
+
+	private void SetText(string child, string text)
+	{
+		tk2dTextMesh textMesh = transform.Find(child).GetComponent<tk2dTextMesh>();
+		textMesh.text = text;
+		textMesh.Commit();
+	}
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using Xunit;
+
+// The stand-in engine is one static world
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game the way the example does: a fresh engine and profile, the game's own start.
+static class Play
+{
+	public static void Start()
+	{
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		com.dlcx.billing.control.Control.paid = false;
+		Random.InitState(1);
+		Engine.Start(typeof(UIMidlt).Assembly);
+		Engine.Frames(1);
+	}
+
+	// The level list's button, as the example's battle command
+	public static GameManager Battle(int mode, int stage, int level)
+	{
+		UIMidlt.myMidlt.gkstate = new int[] {mode, stage, level};
+		UIMidlt.myMidlt.StartCoroutine("LoadBattle");
+		Engine.Frames(2);
+		return GameManager.GetInstance();
+	}
+
+	public static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
+	}
+}

@@ -44,7 +44,9 @@ public static class Program
 			UIMidlt.myMidlt.StartCoroutine("LoadBattle");
 			break;
 		case "open":
-			// The home view's buttons: a clone of a view that ResAndObj holds
+			// The home view's buttons: the open menu view gives way to a clone of a view that ResAndObj holds
+			foreach (string open in new string[] {"homeUI(Clone)", "themUI(Clone)", "ShopUI(Clone)", "helpUI(Clone)"})
+				UnityEngine.Object.Destroy(GameObject.Find(open));
 			FieldInfo view = typeof(ResAndObj).GetField(w[1]);
 			UnityEngine.Object.Instantiate((GameObject)view.GetValue(null));
 			break;

@@ -17,10 +17,11 @@ public class BattleUIController : MonoBehaviour
 	};
 
 	/** 
-	 * Keep the lock-on indicator on its moving entity
+	 * Keep the lock-on indicator on its moving entity, and the speed a button set on the top bar
 	 */
 	void Update()
 	{
+		ResetTopGameSpeed();
 		DamageableEntity lockOn = GameManager.GetInstance().GetLockOn();
 		if (lockOn != null && ResAndObj.lockOnIndicator != null)
 			PlaceLockOnIndicator(lockOn);

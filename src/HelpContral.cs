@@ -427,6 +427,10 @@ public class HelpContral : MonoBehaviour {
 			{
 				demoBullets[0].SetActive(true);
 				demoBullets[4].SetActive(true);
+				for (int i = 1; i < 8; i++)
+				{
+					demoBullets[i].SetActive(i == 4);
+				}
 			}
 			else
 			{
@@ -699,6 +703,10 @@ public class HelpContral : MonoBehaviour {
 			{
 				demoBullets[0].SetActive(true);
 				demoBullets[4].SetActive(true);
+				for (int i = 1; i < 8; i++)
+				{
+					demoBullets[i].SetActive(i == 4);
+				}
 			}
 			else
 			{
@@ -1361,6 +1369,7 @@ public class HelpContral : MonoBehaviour {
 				else if (i == 100)
 				{
 					demoMudSlow.SetActive(true);
+					demoMudSlow.transform.localPosition = demoEnemy.transform.localPosition;
 					demoMudSlow.GetComponent<tk2dSpriteAnimator>().Play();
 					for (int j = 0; j < 5; j++)
 					{

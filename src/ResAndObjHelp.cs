@@ -59,14 +59,15 @@ public static partial class ResAndObj {
 		help.us_obj = HelpObject(view.transform, "us", 0, 0);
 		help.us_obj.SetActive(false);
 		
-		//DEMO：炮塔页和小强页共用
-		Transform demos = HelpObject(view.transform, "Demos", -240, 40).transform;
+		//DEMO：炮塔页的在weapon下，小强页的在rabit下，各随其页显示
+		Transform demos = HelpObject(help.weapon_obj.transform, "Demos", -240, 40).transform;
 		HelpDemo(demos, "Tower", 0);
 		Transform bullets = HelpObject(demos, "Bullets", 0, 0).transform;
 		for (int i = 0; i < 8; i++) {
 			HelpDemo(bullets, "Bullet" + i, 0);
 		}
 		HelpDemo(demos, "AttackEffect", 0);
+		demos = HelpObject(help.rabit_obj.transform, "Demos", -240, 40).transform;
 		HelpDemo(demos, "Enemy", -210);
 		HelpDemo(demos, "Explosion", 0);
 		HelpDemo(demos, "Landmine", 0);

@@ -9,8 +9,8 @@ public class UIMidlt : MonoBehaviour
 	//每个模式、场景的关卡数（与MapData一致）
 	public int[][] levelCount = new int[][] {
 		new int[] {10, 1, 1, 1, 1, 1},
-		new int[] {2, 0, 0, 0, 0, 0},
-		new int[] {2, 0, 0, 0, 0, 0}
+		new int[] {1, 1, 0, 0, 0, 0},
+		new int[] {2, 1, 0, 0, 0, 0}
 	};
 	public int stageCount = 6;
 	public int skillCount = 5;

@@ -30,4 +30,35 @@ static class Play
 	{
 		return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;
 	}
+
+	// The game started again over the saved PlayerPrefs
+	public static Profile Restart()
+	{
+		Engine.Reset();
+		Engine.Start(typeof(UIMidlt).Assembly);
+		Engine.Frames(1);
+		return UIMidlt.myMidlt.getProfile();
+	}
+
+	public static void Until(System.Func<bool> done)
+	{
+		for (int i = 0; i < 5000 && !done(); i++)
+			Engine.Frames(1);
+		Assert.True(done());
+	}
+
+	public static bool Shown(string path)
+	{
+		return GameObject.Find(path) != null;
+	}
+
+	public static string Sprite(string path)
+	{
+		return GameObject.Find(path).GetComponent<tk2dBaseSprite>().CurrentSprite.name;
+	}
+
+	public static void Click(string path)
+	{
+		GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick();
+	}
 }

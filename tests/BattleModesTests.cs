@@ -1,0 +1,327 @@
+using UnityEngine;
+using Xunit;
+using static Play;
+
+public class BattleModesTests
+{
+	static void Send(string method, object arg = null)
+	{
+		GameObject.Find("BattleMain").SendMessage(method, arg);
+	}
+
+	[Fact]
+	public void ChallengeAndMinuteCountLevelsAcrossStages()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(1, 0, 1);
+		Engine.Frames(1);
+		Assert.Equal("Snowfield", gm.GetStage());
+		Assert.Equal(0, gm.GetLevel());
+		Click("Obstacle0");
+		Until(() => gm.obstacles.Count == 0);
+		Assert.Equal("Gold 260", Play.Text("TopBar/Gold"));
+		Until(() => Shown("Dialogs/Victory"));
+		Assert.Equal(3, gm.profile.levelStars[1][0][1]);
+		Assert.True(gm.profile.levelObstacleClear[1][0][1]);
+
+		Play.Start();
+		gm = Play.Battle(2, 0, 2);
+		Engine.Frames(1);
+		Assert.Equal("Snowfield", gm.GetStage());
+		Assert.Equal("Time 30", Play.Text("TopBar/Time"));
+		Assert.Null(GameObject.Find("TopBar/Lives"));
+		Until(() => Shown("Dialogs/Victory"));
+		int seconds = Mathf.CeilToInt(gm.GetTimeLeft() * Time.fixedDeltaTime);
+		Assert.Equal("Time " + seconds, Play.Text("TopBar/Time"));
+		Assert.Equal(seconds, gm.profile.levelBestResult[2][0][2]);
+		Assert.Equal("0,0," + seconds, WWW.requests[WWW.requests.Count - 1].fields["score"]);
+	}
+
+	[Fact]
+	public void MinuteWavesComeOnATimerUntilTimeRunsOut()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(2, 0, 1);
+		Engine.Frames(300);
+		Assert.Equal(0, gm.GetWave());
+		Engine.Frames(624);
+		Assert.Equal(0, gm.GetWave());
+		// Wave 0: seven on the ground route; the lair's combo holds those seven and one of its own
+		Assert.Equal(15, Enemy.count);
+		Engine.Frames(1);
+		Assert.Equal(1, gm.GetWave());
+		Until(() => Enemy.count == 16);
+		Assert.Equal(new Vector2(1344, 704), gm.enemys[gm.enemys.Count - 1].GetPosition());
+
+		// No enemy left, but the lair's route is active: no clear
+		gm.profile.thunder = 1;
+		Send("ThunderAttack");
+		Assert.Empty(gm.enemys);
+		Assert.True(gm.IsGamePlaying());
+		Until(() => Shown("Dialogs/Failed"));
+		Assert.Equal(0, gm.GetTimeLeft());
+		Assert.Equal("Time 0", Play.Text("TopBar/Time"));
+	}
+
+	[Fact]
+	public void ObstaclesPayBombAndLeaveTowers()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 1);
+		Engine.Frames(1);
+		Obstacle b = gm.obstacles[1];
+		b.BeDamaged(149);
+		Assert.False(b.IsDead());
+		Click("Obstacle1");
+		Until(() => b.IsDead());
+		Assert.Equal("Gold 380", Play.Text("TopBar/Gold"));
+		Assert.Equal(7, gm.towers.Count);
+		Tower t = gm.towers.Find(x => x.GetPosition().Equals(Map.GetPositionByGrid(new Integer2(8, 3))));
+		Assert.Equal("Battery", t.GetEntityType());
+		Assert.Equal(1, t.GetLevel());
+		Assert.Equal("Eggplant", gm.towers.Find(x => x.GetPosition().Equals(Map.GetPositionByGrid(new Integer2(7, 3)))).GetEntityType());
+		Engine.Frames(60);
+		Assert.NotNull(GameObject.Find("Obstacle2"));
+		Engine.Frames(1);
+		Assert.Null(GameObject.Find("Obstacle2"));
+		Assert.Equal("Gold 400", Play.Text("TopBar/Gold"));
+
+		Click("Obstacle3");
+		Until(() => gm.obstacles.Count == 1);
+		Assert.Equal(500, gm.GetTimeLeft());
+		Assert.Contains("/Item (-40, 0, 0) [Clock]", Engine.Dump());
+		Click("Obstacle0");
+		Until(() => gm.obstacles.Count == 0);
+		Assert.Equal("All obstacles cleared!", Play.Text("CenterBar"));
+		Until(() => Shown("Dialogs/Victory"));
+		Assert.True(gm.profile.levelObstacleClear[0][0][1]);
+	}
+
+	[Fact]
+	public void LairsPortalsAndLoops()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 1);
+		Engine.Frames(300);
+		Assert.Contains(gm.enemys, e => e.GetPosition().Equals(new Vector2(1344, 320)));
+		Click("Obstacle0");
+		Until(() => gm.map.GetLairNumber() == 0);
+		Assert.False(gm.map.GetRoutes()[1].IsActive());
+		Until(() => gm.GetWave() == 1);
+		Assert.Equal(new Vector2(64, 192), Assert.Single(gm.enemys).GetPosition());
+
+		Play.Start();
+		gm = Play.Battle(2, 0, 1);
+		Engine.Frames(1);
+		Assert.Contains("FrontMapLayer/Portal (576, 704, -1) [Portal00]", Engine.Dump());
+		Assert.Contains("FrontMapLayer/Portal (960, 704, -1) [Portal00]", Engine.Dump());
+		Assert.Contains("FrontMapLayer/Obstacle0 (1408, 768, 0) [Lair0]", Engine.Dump());
+		Engine.Frames(700);
+		Enemy first = gm.enemys[0];
+		Assert.InRange(first.GetPosition().x, 576f, 960f);
+		Assert.Equal(704f, first.GetPosition().y);
+		Assert.False(first.gameObject.activeSelf);
+		Assert.Null(GameObject.Find("Enemy0"));
+		Engine.Frames(100);
+		// The lair's first enemy has gone round its loop: none is lost
+		Assert.Equal(15, gm.enemys.Count);
+		Assert.True(gm.IsGamePlaying());
+		Assert.NotNull(GameObject.Find("Enemy0"));
+	}
+
+	[Fact]
+	public void EliteWaveAndBoss()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 2);
+		Engine.Frames(340);
+		Assert.True(gm.enemys[0].IsElite());
+		Assert.Equal(2, gm.enemys.Count);
+		gm.profile.thunder = 1;
+		Send("ThunderAttack");
+		Assert.True(Assert.Single(gm.enemys).IsElite());
+		Assert.Equal(0, gm.profile.thunder);
+		Engine.Frames(40);
+		Assert.Equal(2, gm.enemys.Count);
+		Send("OnReviveBuyResult", true);
+		Assert.True(Assert.Single(gm.enemys).IsElite());
+
+		Engine.Frames(109);
+		Assert.Null(gm.boss);
+		Engine.Frames(1);
+		Assert.NotNull(GameObject.Find("FrontMapLayer/Boss"));
+		Assert.Equal(2, gm.profile.bossChallengeCounter[0][2]);
+		Assert.True(gm.IsFlashMode());
+		AudioSource music = ResAndObj.backgroundAudio.GetComponent<AudioSource>();
+		Until(() => music.clip == ResAndObj.audioBGBoss);
+		Vector2 at = gm.boss.GetPosition();
+		gm.SetFlash(new Vector2(at.x, 0), new Vector2(at.x + 1, 900));
+		Assert.Equal(new Vector3(at.x + 0.5f, 450, 0), GameObject.Find("Flashes/Flash").transform.localPosition);
+		gm.EndFlash(new Vector2(at.x, 0), new Vector2(at.x + 1, 900));
+		Assert.Null(GameObject.Find("Flashes/Flash"));
+		Engine.Frames(1);
+		Assert.True(gm.boss.IsDead());
+		Assert.NotNull(GameObject.Find("CommonSplash (Boss)"));
+		Assert.False(gm.IsFlashMode());
+		Engine.Frames(149);
+		Assert.NotNull(GameObject.Find("FrontMapLayer/Boss"));
+		Assert.Contains("AppearSmoke", Engine.Dump());
+		Engine.Frames(1);
+		Assert.Null(GameObject.Find("FrontMapLayer/Boss"));
+		Assert.Equal("Chieftain defeated!", Play.Text("CenterBar"));
+		int rabbits = 0;
+		foreach (Transform item in ResAndObj.items)
+			if (item.name == "GoldenRabbit_10")
+				rabbits++;
+		Assert.Equal(20, rabbits);
+		Click("Items/GoldenRabbit_10");
+		Assert.Equal(10, gm.profile.goldenRabbit);
+		Until(() => music.clip == ResAndObj.audioBGStage);
+	}
+
+	[Fact]
+	public void BossAliveAfterTheLastWaveEndsTheGame()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 2);
+		gm.profile.bossChallengeCounter[0][2] = 0;
+		Until(() => !gm.IsGamePlaying());
+		Assert.Equal(0, gm.profile.bossChallengeCounter[0][2]);
+		Assert.True(Shown("Dialogs/Failed"));
+		Assert.Equal(2, gm.GetWave());
+		Assert.Equal(10, gm.GetLives());
+	}
+
+	[Fact]
+	public void Skills()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 5);
+		Profile p = gm.profile;
+		p.landmine = p.freeze = p.shackles = p.super = 1;
+		Engine.Frames(1);
+		gm.BuriedLandmine(new Integer2(1, 3));
+		Assert.Equal(0, p.landmine);
+		Assert.Equal(new Vector3(192, 448, 0), GameObject.Find("BackMapLayer/Landmine").transform.localPosition);
+		Engine.Frames(300);
+		Enemy first = gm.enemys[0];
+		Until(() => first.IsDead());
+		Assert.Equal(new Vector2(128, 448), first.GetPosition());
+		Assert.Equal("Gold 210", Play.Text("TopBar/Gold"));
+		Engine.Frames(28);
+		Assert.NotNull(GameObject.Find("BackMapLayer/Landmine"));
+		Engine.Frames(1);
+		Assert.Null(GameObject.Find("BackMapLayer/Landmine"));
+		Assert.True(gm.map.IsEmpty(new Integer2(1, 3)));
+
+		Until(() => gm.enemys.Count == 1);
+		Send("FreezeAttack");
+		Assert.NotNull(GameObject.Find("Frost (Enemy1)"));
+		Until(() => gm.enemys.Count == 2);
+		Send("ShacklesAttack");
+		Assert.Null(GameObject.Find("MudSlow (Enemy1)"));
+		Assert.NotNull(GameObject.Find("MudSlow (Enemy2)"));
+		Vector2 frozen = gm.enemys[0].GetPosition();
+		Vector2 slowed = gm.enemys[1].GetPosition();
+		Engine.Frames(10);
+		Assert.Equal(frozen, gm.enemys[0].GetPosition());
+		Assert.Equal(slowed.x + 7.5f, gm.enemys[1].GetPosition().x);
+		Send("SuperAttack");
+		Assert.NotNull(GameObject.Find("Super (Tower0)"));
+		Assert.NotNull(GameObject.Find("Super (Tower2)"));
+		Assert.Equal(new[] {0, 0, 0}, new[] {p.freeze, p.shackles, p.super});
+		Assert.Equal(0, PlayerPrefs.GetInt("super", -1));
+	}
+
+	[Fact]
+	public void ItemsArePickedUp()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 5);
+		Engine.Frames(1);
+		Random.InitState(146);
+		gm.DropItem(new Vector2(700, 500));
+		Assert.Equal("GoldenRabbit", GameObject.Find("Items/GoldenRabbit_1").GetComponent<tk2dSprite>().CurrentSprite.name);
+		gm.ItemFireWork("Milk", 2, 3, new Vector2(700, 500));
+		gm.ItemFireWork("Key", 1, 1, new Vector2(700, 500));
+		Assert.Equal(3, ResAndObj.items.childCount);
+		Engine.Frames(5);
+		Click("Items/GoldenRabbit_1");
+		Click("Items/Milk_3");
+		Assert.Equal(1, PlayerPrefs.GetInt("goldenRabbit"));
+		Assert.Equal(3, PlayerPrefs.GetInt("milk"));
+		Assert.Null(GameObject.Find("Items/GoldenRabbit_1"));
+		Assert.Equal("GoldenRabbit", GameObject.Find("PickUp0/Item").GetComponent<tk2dSprite>().CurrentSprite.name);
+		Assert.Equal("Milk", GameObject.Find("PickUp1/Item").GetComponent<tk2dSprite>().CurrentSprite.name);
+		gm.PickUpItem(Vector2.zero, 2, "Bread");
+		gm.PickUpItem(Vector2.zero, 4, "Key");
+		Assert.Equal(2, PlayerPrefs.GetInt("bread"));
+		Assert.Equal(4, PlayerPrefs.GetInt("key"));
+
+		// An item left on the field holds the clear back 350 steps
+		Until(() => gm.GetWave() == 1);
+		Assert.True(gm.IsGamePlaying());
+		Engine.Frames(349);
+		Assert.False(Shown("Dialogs/Victory"));
+		Engine.Frames(1);
+		Assert.True(Shown("Dialogs/Victory"));
+	}
+
+	[Fact]
+	public void GuideEventsPauseUntilTheFullMaskIsClicked()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 4);
+		gm.profile.thunder = 1;
+		Send("ThunderAttack");
+		Assert.Equal(new Vector3(1272, 648, 0), GameObject.Find("Speaks/RabbitSpeak").transform.localPosition);
+		Assert.Equal(new Vector3(0, -40, 0), GameObject.Find("RabbitSpeak/Bubble").transform.localPosition);
+		Assert.Contains(Play.Text("RabbitSpeak/Bubble"), GameManager.rabbitSpeakString[4]);
+		Engine.Frames(19);
+		Assert.True(gm.IsGamePlaying());
+		Engine.Frames(1);
+		Assert.True(gm.IsGuideMode());
+		Assert.False(gm.IsGamePlaying());
+		Assert.Equal(new Vector3(2, 2, 1), GameObject.Find("Guide/HollowMask").transform.localScale);
+		Assert.Equal("Towers shoot the enemies", Play.Text("Guide/Text"));
+		Engine.Frames(50);
+		Assert.Null(GameObject.Find("Guide/Arraw"));
+		Click("Guide/FullMask");
+		Engine.Frames(1);
+		Assert.Equal(0, ResAndObj.guide.childCount);
+		Assert.True(gm.IsGamePlaying());
+		Engine.Frames(20);
+		Transform arraw = GameObject.Find("Guide/Arraw").transform;
+		Vector3 scale = arraw.localScale;
+		Engine.Frames(10);
+		Assert.True(gm.IsGamePlaying());
+		Assert.NotEqual(scale, arraw.localScale);
+		Assert.InRange(arraw.localScale.x, 1f, 1.2f);
+		Engine.Frames(10);
+		Assert.False(gm.IsGuideMode());
+		Assert.Equal("Keep the rabbit safe", Play.Text("Guide/Text"));
+		Click("Guide/FullMask");
+		Engine.Frames(1);
+		Assert.Equal(0, ResAndObj.guide.childCount);
+		Engine.Frames(137);
+		Assert.True(gm.IsRabbitSpeaking());
+		Engine.Frames(1);
+		Assert.False(gm.IsRabbitSpeaking());
+	}
+
+	[Fact]
+	public void ClearingRainforestsTenthLevelOpensSnowfield()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 8);
+		Until(() => Shown("Dialogs/Victory"));
+		Assert.Equal(10, gm.profile.levelProgress[0][0]);
+		Assert.Equal(0, gm.profile.levelProgress[0][1]);
+		Send("GameNext");
+		Engine.Frames(2);
+		Assert.Equal(9, gm.GetLevel());
+		Until(() => Shown("Dialogs/Victory"));
+		Assert.Equal(10, gm.profile.levelProgress[0][0]);
+		Assert.Equal(1, gm.profile.levelProgress[0][1]);
+	}
+}

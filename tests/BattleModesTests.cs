@@ -4,11 +4,6 @@ using static Play;
 
 public class BattleModesTests
 {
-	static void Send(string method, object arg = null)
-	{
-		GameObject.Find("BattleMain").SendMessage(method, arg);
-	}
-
 	[Fact]
 	public void ChallengeAndMinuteCountLevelsAcrossStages()
 	{

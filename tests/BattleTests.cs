@@ -21,11 +21,6 @@ public class BattleTests
 		return null;
 	}
 
-	static void Send(string method, object arg = null)
-	{
-		GameObject.Find("BattleMain").SendMessage(method, arg);
-	}
-
 	[Fact]
 	public void AThemeBattleBuildsItsMapAndShowsTheTowerSelectAndTopBar()
 	{

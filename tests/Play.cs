@@ -61,4 +61,10 @@ static class Play
 	{
 		GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick();
 	}
+
+	// A battle's button
+	public static void Send(string method, object arg = null)
+	{
+		GameObject.Find("BattleMain").SendMessage(method, arg);
+	}
 }

@@ -57,7 +57,7 @@ namespace UnityEngine
 			WWW.requests.Clear();
 		}
 
-		// The screen: one line per active object, its path and local position, then its text, sprite or playing clip
+		// The screen: one line per active object, its path and local position, then its text, sprite, clipping or playing clip
 		public static string Dump()
 		{
 			StringBuilder screen = new StringBuilder();
@@ -78,6 +78,8 @@ namespace UnityEngine
 			tk2dBaseSprite sprite = t.GetComponent<tk2dBaseSprite>();
 			if (sprite != null && !string.IsNullOrEmpty(sprite.CurrentSprite.name))
 				screen.Append(" [").Append(sprite.CurrentSprite.name).Append(']');
+			if (sprite is tk2dClippedSprite clipped)
+				screen.Append(" clip ").Append(clipped.clipTopRight);
 			tk2dSpriteAnimator animator = t.GetComponent<tk2dSpriteAnimator>();
 			if (animator != null && animator.Playing)
 				screen.Append(" {").Append(animator.CurrentClip.name).Append('}');

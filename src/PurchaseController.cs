@@ -480,6 +480,13 @@ public class PurchaseController:MonoBehaviour
             UIMidlt.myMidlt.getNetUntils().RecordPayInfo(10);
         }
 
+        GameObject Battle = GameObject.Find("BattleMain");
+        if (Battle != null)
+        {
+            BattleUIController battleCtl = Battle.GetComponent<BattleUIController>();
+            battleCtl.OnSkillUnlockResult(flag);
+        }
+
         GameObject ShopU = GameObject.Find("ShopUI(Clone)");
         if (ShopU != null)
         {

@@ -78,6 +78,9 @@ public class PurchaseTests
 		Assert.Equal("Freeze 2", Play.Text("SkillBar/Freeze"));
 		Assert.Equal("Thunder locked", Play.Text("SkillBar/Thunder"));
 		AssertPaid(1, 4);
+		Send("UnlockAllSkill");
+		Assert.Equal("Thunder 1", Play.Text("SkillBar/Thunder"));
+		Assert.Equal("Freeze 4", Play.Text("SkillBar/Freeze"));
 	}
 
 	[Fact]

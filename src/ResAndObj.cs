@@ -115,6 +115,18 @@ public static partial class ResAndObj {
 		loadingPage.SetActive(false);
 	}
 	
+	//按钮：带tk2dUIItem和文字的子对象，点击时向target发送method
+	public static GameObject NewButton(Transform parent, string name, GameObject target, string method, float x, float y) {
+		GameObject button = new GameObject(name, typeof(tk2dUIItem), typeof(tk2dTextMesh));
+		button.transform.parent = parent;
+		button.transform.localPosition = new Vector3(x, y, 0);
+		tk2dUIItem item = button.GetComponent<tk2dUIItem>();
+		item.sendMessageTarget = target;
+		item.SendMessageOnClickMethodName = method;
+		button.GetComponent<tk2dTextMesh>().text = name;
+		return button;
+	}
+	
 	//菜单界面模板：控制脚本和它显示的文字
 	static GameObject BuildMenuView(string name, System.Type controller, params string[] texts) {
 		GameObject view = new GameObject(name, controller);

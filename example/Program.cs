@@ -2,7 +2,6 @@
 // commands from standard input, one a line, and prints what each shows.
 using System;
 using System.Globalization;
-using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -43,13 +42,6 @@ public static class Program
 				UIMidlt.myMidlt.gkstate[i] = int.Parse(w[i + 1]);
 			UIMidlt.myMidlt.StartCoroutine("LoadBattle");
 			break;
-		case "open":
-			// The home view's buttons: the open menu view gives way to a clone of a view that ResAndObj holds
-			foreach (string open in new string[] {"homeUI(Clone)", "themUI(Clone)", "ShopUI(Clone)", "helpUI(Clone)"})
-				UnityEngine.Object.Destroy(GameObject.Find(open));
-			FieldInfo view = typeof(ResAndObj).GetField(w[1]);
-			UnityEngine.Object.Instantiate((GameObject)view.GetValue(null));
-			break;
 		case "send":
 			Find(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null);
 			break;
@@ -74,7 +66,7 @@ public static class Program
 			Console.Write(Engine.Dump());
 			break;
 		default:
-			Console.WriteLine("commands: frames N, battle MODE STAGE LEVEL, open VIEW, send OBJECT METHOD [ARG], click OBJECT, swipe X1 Y1 X2 Y2, drag DX, key NAME, show");
+			Console.WriteLine("commands: frames N, battle MODE STAGE LEVEL, send OBJECT METHOD [ARG], click OBJECT, swipe X1 Y1 X2 Y2, drag DX, key NAME, show");
 			break;
 		}
 	}

@@ -80,6 +80,7 @@ public static partial class ResAndObj {
 		audios = new GameObject("Audios", typeof(AudioController)).transform;
 		backgroundAudio = new GameObject("Background", typeof(AudioSource)).transform;
 		backgroundAudio.parent = audios;
+		backgroundAudio.GetComponent<AudioSource>().loop = true;
 		soundAudio = new GameObject("Sound", typeof(AudioSource)).transform;
 		soundAudio.parent = prefabs;
 		
@@ -106,6 +107,18 @@ public static partial class ResAndObj {
 		ShopUI = BuildMenuView("ShopUI", typeof(ShopControl),
 			"Result", "Thunder", "Landmine", "Freeze", "Shackles", "Super",
 			"RedBull", "Battery", "Laser", "BoomerangLauncher", "Generator", "CoinTree", "GoldenRabbit");
+		//菜单按钮：界面切换和购买
+		NewButton(homeUI.transform, "Help", homeUI, "ShowHelp", 300, 0);
+		NewButton(homeUI.transform, "Levels", homeUI, "ShowLevels", 300, -40);
+		NewButton(homeUI.transform, "Shop", homeUI, "ShowShop", 300, -80);
+		PurchaseButtons(homeUI, "BuyDaily", "UnlockChallenge", "UnlockMinute");
+		NewButton(themUI.transform, "Back", themUI, "BackHome", 300, 0);
+		PurchaseButtons(themUI, "UnlockSnowfield", "UnlockVolcano", "UnlockDesert", "UnlockSeabed", "UnlockSwamp");
+		NewButton(ShopUI.transform, "Back", ShopUI, "BackHome", 300, 0);
+		PurchaseButtons(ShopUI, "UnlockThunder", "UnlockLandmine", "UnlockFreeze", "UnlockShackles", "UnlockSuper",
+			"UnlockAllSkill", "UnlockRedBull", "UnlockBattery", "UnlockLaser", "UnlockBoomerangLauncher",
+			"UnlockGenerator", "UnlockCoinTree", "BuyDaily", "BuySkill", "BuyGoldenRabbitSmall",
+			"BuyGoldenRabbitMiddle", "BuyGoldenRabbitLarge", "BuyGoldenRabbitExtra");
 		helpUI = BuildHelpUI();
 		helpUI.transform.parent = prefabs;
 		
@@ -125,6 +138,13 @@ public static partial class ResAndObj {
 		item.SendMessageOnClickMethodName = method;
 		button.GetComponent<tk2dTextMesh>().text = name;
 		return button;
+	}
+	
+	//购买按钮：名字即Manager上PurchaseController的方法
+	static void PurchaseButtons(GameObject view, params string[] purchases) {
+		for (int i = 0; i < purchases.Length; i++) {
+			NewButton(view.transform, purchases[i], manager, purchases[i], 600, -40 * i);
+		}
 	}
 	
 	//菜单界面模板：控制脚本和它显示的文字

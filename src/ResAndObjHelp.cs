@@ -18,6 +18,12 @@ public static partial class ResAndObj {
 			GameObject titleName = HelpObject(help.TextTitle.transform, "titlename" + (i + 1), -330 + 220 * i, 0, typeof(tk2dSprite));
 			titleName.GetComponent<tk2dSprite>().SetSprite(titleNames[i] + (i == 0 ? "1" : "2"));
 		}
+		//标签按钮
+		string[] tabs = {"show_gl", "show_pt", "show_rabit", "show_us"};
+		for (int i = 0; i < 4; i++) {
+			NewButton(help.TextTitle.transform, tabs[i], view, tabs[i], -330 + 220 * i, 40);
+		}
+		NewButton(view.transform, "OutHelp", view, "OutHelp", 420, 270);
 		
 		//关卡页
 		help.gl_obj = HelpObject(view.transform, "gl", 0, 0);
@@ -48,14 +54,18 @@ public static partial class ResAndObj {
 		HelpObject(textword.transform, "gj", 0, 20, typeof(tk2dClippedSprite));
 		HelpObject(textword.transform, "jz", 0, -20, typeof(tk2dClippedSprite));
 		HelpObject(textword.transform, "describle", 0, -80, typeof(tk2dSprite)).GetComponent<tk2dSprite>().SetSprite("describle_1");
-		help.left_obj = HelpObject(help.weapon_obj.transform, "left", -420, -200);
+		help.left_obj = NewButton(help.weapon_obj.transform, "left", view, "Pt_pagemult", -420, -200);
 		help.left_obj.SetActive(false);
-		help.right_obj = HelpObject(help.weapon_obj.transform, "right", 420, -200);
+		help.right_obj = NewButton(help.weapon_obj.transform, "right", view, "Pt_pageadd", 420, -200);
 		help.weapon_obj.SetActive(false);
 		
 		//小强页、我们页
 		help.rabit_obj = HelpObject(view.transform, "rabit", 0, 0);
 		help.rabit_obj.SetActive(false);
+		string[] skills = {"Thunder", "Landmine", "Freeze", "Shackles", "Super"};
+		for (int i = 0; i < skills.Length; i++) {
+			NewButton(help.rabit_obj.transform, "On" + skills[i] + "Clicked", view, "On" + skills[i] + "Clicked", -330 + 165 * i, -200);
+		}
 		help.us_obj = HelpObject(view.transform, "us", 0, 0);
 		help.us_obj.SetActive(false);
 		

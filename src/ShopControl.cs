@@ -35,6 +35,13 @@ public class ShopControl : MonoBehaviour
 		ShowResult(flag);
 	}
 
+	//返回主界面
+	private void BackHome()
+	{
+		UIMidlt.myMidlt.BackFromHelp();
+		Destroy(gameObject);
+	}
+
 	//购买结果
 	private void ShowResult(bool flag)
 	{

@@ -69,6 +69,14 @@ public class UIMidlt : MonoBehaviour
 	//进入gkstate选中的关卡
 	public IEnumerator LoadBattle()
 	{
+		//未开放的关卡不进入，关卡列表提示
+		if (!IsLevelOpen())
+		{
+			GameObject result = GameObject.Find("themUI(Clone)/Result");
+			if (result != null)
+				result.GetComponent<tk2dTextMesh>().text = "Level locked";
+			yield break;
+		}
 		loadingPage.SetActive(true);
 		yield return 0;
 		loadingPage.SetActive(false);
@@ -81,6 +89,18 @@ public class UIMidlt : MonoBehaviour
 				Destroy(viewObj);
 		}
 		new GameObject("BattleMain", typeof(BattleUIController), typeof(GameManager));
+	}
+
+	//主题模式按场景开放；挑战、限时模式按各场景连起来的序号开放
+	private bool IsLevelOpen()
+	{
+		int[] progress = getProfile().levelProgress[gkstate[0]];
+		if (gkstate[0] == 0)
+			return gkstate[2] < progress[gkstate[1]];
+		int number = gkstate[2];
+		for (int i = 0; i < gkstate[1]; i++)
+			number += levelCount[gkstate[0]][i];
+		return number < progress[0];
 	}
 
 	//上传成绩

@@ -14,6 +14,28 @@ public class homecontral : MonoBehaviour
 		ShowItems();
 	}
 
+	//按钮：说明、关卡列表、商店，各自取代主界面
+	private void ShowHelp()
+	{
+		ShowView(ResAndObj.helpUI);
+	}
+
+	private void ShowLevels()
+	{
+		ShowView(ResAndObj.themUI);
+	}
+
+	private void ShowShop()
+	{
+		ShowView(ResAndObj.ShopUI);
+	}
+
+	private void ShowView(GameObject view)
+	{
+		Instantiate(view);
+		Destroy(gameObject);
+	}
+
 	//道具数量和模式开放
 	private void ShowItems()
 	{

@@ -9,6 +9,13 @@ public class themscontral : MonoBehaviour
 		ShowStages();
 	}
 
+	//返回主界面
+	private void BackHome()
+	{
+		UIMidlt.myMidlt.BackFromHelp();
+		Destroy(gameObject);
+	}
+
 	//购买结果
 	public void OnBuyResult(bool flag)
 	{

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.AudioClip and AudioSource: no sound; a blank clip plays for 120 frames.
+// Stands in for UnityEngine.AudioClip and AudioSource: no sound; a blank clip plays for 120 frames, or until Stop where it loops.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -10,6 +10,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool mute;
+		public bool loop;
 		int framesLeft;
 
 		public bool isPlaying
@@ -29,7 +30,7 @@ namespace UnityEngine
 
 		void Update()
 		{
-			if (framesLeft > 0)
+			if (framesLeft > 0 && !loop)
 				framesLeft--;
 		}
 	}

@@ -55,9 +55,10 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Input.Clear();
 			WWW.requests.Clear();
+			PlayerPrefs.Unload();
 		}
 
-		// The screen: one line per active object, its path and local position, then its text, sprite, clipping or playing clip
+		// The screen: one line per active object that can be seen, its path and local position, then its text, sprite, clipping or playing clip
 		public static string Dump()
 		{
 			StringBuilder screen = new StringBuilder();
@@ -71,6 +72,14 @@ namespace UnityEngine
 			if (!t.gameObject.isActive)
 				return;
 			path = path == null ? t.name : path + "/" + t.name;
+			// A disabled renderer hides the object, not its children
+			MeshRenderer renderer = t.GetComponent<MeshRenderer>();
+			if (renderer != null && !renderer.enabled)
+			{
+				foreach (Transform child in t.children)
+					Dump(screen, child, path);
+				return;
+			}
 			screen.Append(path).Append(' ').Append(t.localPosition);
 			tk2dTextMesh text = t.GetComponent<tk2dTextMesh>();
 			if (text != null)

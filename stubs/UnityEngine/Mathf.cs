@@ -38,11 +38,6 @@ namespace UnityEngine
 			return random.Next(min, max);
 		}
 
-		public static float Range(float min, float max)
-		{
-			return min + (float)random.NextDouble() * (max - min);
-		}
-
 		public static void InitState(int seed)
 		{
 			random = new System.Random(seed);

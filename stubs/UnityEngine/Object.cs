@@ -109,11 +109,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object obj)
-		{
-			return obj != null;
-		}
-
 		public override bool Equals(object other)
 		{
 			return base.Equals(other);

@@ -11,11 +11,6 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path)
-		{
-			return Load<TextAsset>(path);
-		}
-
 		// The xml as a TextAsset (null when there is none); an AudioClip, a sprite collection or an animation blank, named after the path
 		public static T Load<T>(string path) where T : Object
 		{

@@ -7,10 +7,5 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 
 		public static int frameCount { get; internal set; }
-
-		public static float deltaTime
-		{
-			get { return fixedDeltaTime * timeScale; }
-		}
 	}
 }

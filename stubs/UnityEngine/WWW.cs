@@ -31,9 +31,5 @@ namespace UnityEngine
 				pairs.Add(field.Key + "=" + field.Value);
 			Debug.Log("WWW " + url + " " + string.Join("&", pairs));
 		}
-
-		public bool isDone { get { return true; } }
-		public string text { get { return ""; } }
-		public string error { get { return null; } }
 	}
 }

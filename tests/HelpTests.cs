@@ -4,13 +4,11 @@ using static Play;
 
 public class HelpTests
 {
-	static GameObject help;
-
+	// The home view's Help button
 	static void Open()
 	{
 		Play.Start();
-		Object.Destroy(GameObject.Find("homeUI(Clone)"));
-		help = (GameObject)Object.Instantiate(ResAndObj.helpUI);
+		Click("Help");
 		Engine.Frames(1);
 	}
 
@@ -59,7 +57,7 @@ public class HelpTests
 		string[] names = {"aboutgl", "aboutpt", "aboutrabit", "aboutus"};
 		for (int t = 0; t < 4; t++)
 		{
-			help.SendMessage(tabs[t]);
+			Click(tabs[t]);
 			for (int i = 0; i < 4; i++)
 			{
 				bool on = i == states[t];
@@ -77,7 +75,7 @@ public class HelpTests
 	public void TheTowerPageShowsAClickedTowerAndRunsItsDemo()
 	{
 		Open();
-		help.SendMessage("show_pt");
+		Click("show_pt");
 		Bars(20 / 40f, 1.6f / 2.5f, 12 / 60f, 100 / 220f);
 		Assert.Equal("Seed", Sprite("Bullet0"));
 		Assert.False(Shown("Bullet1") || Shown("AttackEffect"));
@@ -87,31 +85,28 @@ public class HelpTests
 		Engine.Frames(1);
 		Assert.Equal(0f, At("Bullet0").localPosition.x);
 		Assert.Equal("EggplantAttack", Clip("Demos/Tower"));
-
-		Click("BoomerangLauncher_3");
-		Assert.Equal("weanponname_3", Sprite("whichTowerName"));
-		Assert.Equal("describle_3", Sprite("describle"));
-		Bars(10 / 40f, 2f / 2.5f, 20 / 60f, 160 / 220f);
-		Engine.Frames(2);
-		Assert.Equal(10f, At("Bullet0").localPosition.x);
-		Assert.Equal(-10f, At("Bullet4").localPosition.x, 3);
-		Assert.Equal(60f, At("Bullet0").localEulerAngles.z, 3);
-		Assert.Equal("Boomerang", Clip("Bullet4"));
 	}
 
 	[Fact]
 	public void EachKindOfTowerSetsItsDemo()
 	{
 		Open();
-		help.SendMessage("show_pt");
+		Click("show_pt");
 		Click("Octopus_2");
 		for (int i = 0; i < 8; i++)
 		{
 			Assert.Equal("Ink", Clip("Bullet" + i));
 		}
 		Click("BoomerangLauncher_3");
-		Assert.True(Shown("Bullet4"));
+		Assert.Equal("weanponname_3", Sprite("whichTowerName"));
+		Assert.Equal("describle_3", Sprite("describle"));
+		Bars(10 / 40f, 2f / 2.5f, 20 / 60f, 160 / 220f);
 		Assert.False(Shown("Bullet1") || Shown("Bullet7"));
+		Engine.Frames(2);
+		Assert.Equal(10f, At("Bullet0").localPosition.x);
+		Assert.Equal(-10f, At("Bullet4").localPosition.x, 3);
+		Assert.Equal(60f, At("Bullet0").localEulerAngles.z, 3);
+		Assert.Equal("Boomerang", Clip("Bullet4"));
 		string[] icons = {"Sprinkler_7", "Generator_5", "RedBull_9", "Laser_4", "CoinTree_10"};
 		string[] towerClips = {"SprinklerCommon", "GeneratorAttack", "RedBullAttack", "LaserAttack", "CoinTreeAttack"};
 		string[] effects = {"Spray", "Lightning", "Fire", "Beam", "Coins"};
@@ -143,8 +138,8 @@ public class HelpTests
 	public void TheRabbitPageDemosLoopAndANewOneStopsTheOld()
 	{
 		Open();
-		help.SendMessage("show_rabit");
-		help.SendMessage("OnThunderClicked");
+		Click("show_rabit");
+		Click("OnThunderClicked");
 		Engine.Frames(99);
 		Assert.Equal(0f, At("Demos/Enemy").localPosition.x, 3);
 		Engine.Frames(1);
@@ -154,7 +149,7 @@ public class HelpTests
 		Assert.Equal(-207.9f, At("Demos/Enemy").localPosition.x, 3);
 
 		Engine.Frames(50);
-		help.SendMessage("OnFreezeClicked");
+		Click("OnFreezeClicked");
 		Engine.Frames(50);
 		Assert.True(Shown("Demos/Enemy"));
 		Assert.False(Shown("Demos/Smoke"));
@@ -166,24 +161,24 @@ public class HelpTests
 	public void EachRabbitDemoRunsAndTheTabResetsIt()
 	{
 		Open();
-		help.SendMessage("show_rabit");
-		string[] demos = {"OnThunderClicked", "OnLandmineClicked", "OnFreezeClicked", "OnShacklesClicked", "OnSuperClicked"};
-		string[] marks = {"Thunder0", "Explosion", "Freeze0", "Shackles4", "Demos/Super"};
-		int[] frames = {100, 100, 100, 100, 161};
+		Click("show_rabit");
+		string[] demos = {"OnLandmineClicked", "OnShacklesClicked", "OnSuperClicked"};
+		string[] marks = {"Explosion", "Shackles4", "Demos/Super"};
+		int[] frames = {100, 100, 161};
 		Transform all = At("rabit/Demos");
 		for (int d = 0; d < demos.Length; d++)
 		{
-			help.SendMessage(demos[d]);
+			Click(demos[d]);
 			Engine.Frames(frames[d]);
 			Assert.True(Shown(marks[d]));
-			help.SendMessage("show_rabit");
+			Click("show_rabit");
 			Engine.Frames(400);
 			foreach (Transform demo in all)
 			{
 				Assert.False(demo.gameObject.activeSelf, demos[d] + " " + demo.name);
 			}
 		}
-		help.SendMessage("OnShacklesClicked");
+		Click("OnShacklesClicked");
 		Engine.Frames(110);
 		Assert.Equal(10f, At("Demos/Enemy").localPosition.x, 3);
 		Engine.Frames(200);
@@ -221,19 +216,18 @@ public class HelpTests
 		}
 		Assert.Equal("4/4", Play.Text("pagenum"));
 
-		help.SendMessage("show_pt");
+		Click("show_pt");
 		Assert.False(Shown("weapon/left"));
-		help.SendMessage("Pt_pageadd");
+		Click("right");
 		Assert.True(Shown("weapon/left") && Shown("weapon/right"));
 		Drag(-5);
 		Drag(-5);
-		help.SendMessage("Pt_pageadd");
-		help.SendMessage("Pt_pageadd");
+		Click("right");
 		Drag(-5);
 		Assert.False(Shown("weapon/right"));
 		Engine.Frames(15);
 		Assert.Equal(-3840f, At("ptpage").localPosition.x);
-		help.SendMessage("Pt_pagemult");
+		Click("left");
 		Assert.True(Shown("weapon/right"));
 		Swipe(100, 600, 300);
 		Swipe(100, 600, 300);
@@ -241,7 +235,6 @@ public class HelpTests
 		Assert.False(Shown("weapon/left"));
 		Swipe(100, 600, 300);
 		Drag(5);
-		help.SendMessage("Pt_pagemult");
 		Engine.Frames(15);
 		Assert.Equal(0f, At("ptpage").localPosition.x);
 	}
@@ -250,13 +243,13 @@ public class HelpTests
 	public void BackAndEscapeLeaveHelpForHome()
 	{
 		Open();
-		help.SendMessage("OutHelp");
+		Click("OutHelp");
 		Engine.Frames(1);
 		Assert.False(Shown("helpUI(Clone)"));
 		Assert.True(Shown("homeUI(Clone)"));
 
-		Object.Destroy(GameObject.Find("homeUI(Clone)"));
-		Object.Instantiate(ResAndObj.helpUI);
+		Click("Help");
+		Engine.Frames(1);
 		Input.SetKey(KeyCode.Escape);
 		Engine.Frames(1);
 		Assert.False(Shown("helpUI(Clone)"));

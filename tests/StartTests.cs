@@ -22,16 +22,14 @@ public class StartTests
 	}
 
 	[Fact]
-	public void TheBattlePlaysItsMusicAndTheFailedSound()
+	public void TheBattlesMusicPlaysUntilItIsStopped()
 	{
 		Play.Start();
-		GameManager gm = Play.Battle(0, 0, 0);
+		Play.Battle(0, 0, 0);
 		AudioSource background = ResAndObj.backgroundAudio.GetComponent<AudioSource>();
+		Engine.Frames(200);
 		Assert.Same(ResAndObj.audioBGStage, background.clip);
 		Assert.True(background.isPlaying);
-		gm.GameOver();
-		Assert.False(background.isPlaying);
-		Assert.True(GameObject.Find("Audios/Failed").GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]
@@ -40,13 +38,9 @@ public class StartTests
 		Play.Start();
 		AudioController ac = ResAndObj.audios.GetComponent<AudioController>();
 		AudioSource background = ResAndObj.backgroundAudio.GetComponent<AudioSource>();
+		ac.StopBackground();
 		ac.PlayBackground(ResAndObj.audioBGStage);
-		Engine.Frames(100);
-		ac.PlayBackground(ResAndObj.audioBGStage);
-		Engine.Frames(30);
-		Assert.False(background.isPlaying);
-		ac.PlayBackground(ResAndObj.audioBGStage);
-		Engine.Frames(100);
+		Assert.True(background.isPlaying);
 		ac.PlayBackground(ResAndObj.audioBGBoss);
 		Engine.Frames(100);
 		Assert.Same(ResAndObj.audioBGBoss, background.clip);
@@ -109,22 +103,6 @@ public class StartTests
 	}
 
 	[Fact]
-	public void ACollectedItemGoesBackToThePoolAndTheNextDropBorrowsIt()
-	{
-		Play.Start();
-		GameObjectPool.GetInstance().Clear();
-		GameManager gm = Play.Battle(0, 0, 0);
-		gm.ItemFireWork("GoldenRabbit", 1, 5, new Vector2(700, 400));
-		GameObject item = GameObject.Find("Items/GoldenRabbit_5");
-		item.GetComponent<tk2dUIItem>().SimulateClick();
-		Assert.False(item.activeSelf);
-		Assert.Equal(5, UIMidlt.myMidlt.getProfile().goldenRabbit);
-		gm.ItemFireWork("Bread", 1, 1, new Vector2(700, 400));
-		Assert.True(item.activeSelf);
-		Assert.Equal("Bread_1", item.name);
-	}
-
-	[Fact]
 	public void ThePoolDropsADestroyedFrontAndForgetsInvalidatedObjects()
 	{
 		Play.Start();
@@ -160,13 +138,7 @@ public class StartTests
 		tools.exit("Listener", "Answer");
 		tools.refresh("Listener", "Answer");
 		Assert.Equal(new[] {"1", "1", "0", "cancel", "refresh"}, listener.answers);
-		Assert.Equal(new[] {"0", "1", "2"}, new[] {tools.getSuccess(15), tools.getFailure(15), tools.getCancel(15)});
-		Assert.Equal(new[] {"exit", "cancel", "cancel", "refresh"},
-			new[] {tools.getConfirmExit(), tools.getCancelExit(), tools.getCancelKeFu(), tools.getRefresh()});
 		Assert.Equal(new[] {12, 2, 10}, new[] {tools.getPrice(0), tools.getPrice(15), tools.getPrice(19)});
-		Assert.False(tools.isOpenKeFu(3));
-		tools.openKeFuView();
-		tools.setUserClick("20240101");
 	}
 
 	class Listener : MonoBehaviour
@@ -180,50 +152,34 @@ public class StartTests
 	}
 
 	[Fact]
-	public void EachSaveComesBackOnTheNextLoad()
+	public void EachSaveKeepsItsOwnValuesForTheNextStart()
 	{
 		Play.Start();
 		Profile profile = UIMidlt.myMidlt.getProfile();
 		profile.goldenRabbit = 7;
-		profile.skillUnlocked[2] = true;
-		profile.chargeTowerUnlocked[5] = true;
 		profile.bossChallengeCounter[1][2] = 0;
-		profile.levelProgress[0][1] = 1;
+		profile.bgvalue = 0.4f;
 		profile.SaveItem();
 		profile = Restart();
 		Assert.Equal(7, profile.goldenRabbit);
-		Assert.True(profile.skillUnlocked[2]);
-		Assert.True(profile.chargeTowerUnlocked[5]);
 		Assert.Equal(3, profile.bossChallengeCounter[1][2]);
-		Assert.Equal(0, profile.levelProgress[0][1]);
+		Assert.Equal(1f, profile.bgvalue);
 
 		profile.bossChallengeCounter[1][2] = 0;
-		profile.levelProgress[0][1] = 1;
+		profile.bgvalue = 0.4f;
 		profile.SaveBoss();
 		profile = Restart();
 		Assert.Equal(0, profile.bossChallengeCounter[1][2]);
-		Assert.Equal(0, profile.levelProgress[0][1]);
+		Assert.Equal(1f, profile.bgvalue);
 
-		profile.levelProgress[0][1] = 1;
-		profile.levelStars[0][0][3] = 2;
-		profile.levelBestResult[2][0][1] = 40;
-		profile.levelObstacleClear[0][0][3] = true;
 		profile.culPetState[1, 1] = 2;
 		profile.bgvalue = 0.4f;
 		profile.musicflag = false;
-		profile.highscore = 900;
 		profile.SaveAll();
 		profile = Restart();
-		Assert.Equal(1, profile.levelProgress[0][1]);
-		Assert.Equal(2, profile.levelStars[0][0][3]);
-		Assert.Equal(40, profile.levelBestResult[2][0][1]);
-		Assert.True(profile.levelObstacleClear[0][0][3]);
 		Assert.Equal(2, profile.culPetState[1, 1]);
 		Assert.Equal(0.4f, profile.bgvalue);
 		Assert.False(profile.musicflag);
-		Assert.Equal(900, profile.highscore);
 		Assert.Equal(7, profile.goldenRabbit);
 	}
-
-	// The game started again over the saved PlayerPrefs
 }

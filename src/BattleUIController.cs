@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BattleUIController : MonoBehaviour
 {
@@ -17,11 +18,10 @@ public class BattleUIController : MonoBehaviour
 	};
 
 	/** 
-	 * Keep the lock-on indicator on its moving entity, and the speed a button set on the top bar
+	 * Keep the lock-on indicator on its moving entity
 	 */
 	void Update()
 	{
-		ResetTopGameSpeed();
 		DamageableEntity lockOn = GameManager.GetInstance().GetLockOn();
 		if (lockOn != null && ResAndObj.lockOnIndicator != null)
 			PlaceLockOnIndicator(lockOn);
@@ -51,6 +51,26 @@ public class BattleUIController : MonoBehaviour
 	public void ResetTopGameSpeed()
 	{
 		SetText(ResAndObj.topSpeed, "x" + GameManager.GetInstance().GetGameSpeed());
+	}
+
+	//Its name is the speed: x0.5, x1, x2, x4
+	public void OnSpeedClicked(tk2dUIItem item)
+	{
+		GameManager.GetInstance().SetGameSpeed(float.Parse(item.name.Substring(1), CultureInfo.InvariantCulture));
+		ResetTopGameSpeed();
+	}
+
+	public void OnPauseClicked()
+	{
+		GameManager.GetInstance().GamePause(true);
+		InitDialog();
+		ResAndObj.pauseDialog.gameObject.SetActive(true);
+	}
+
+	public void OnResumeClicked()
+	{
+		ResAndObj.pauseDialog.gameObject.SetActive(false);
+		GameManager.GetInstance().GamePause(false);
 	}
 
 	public void ResetTopTime()
@@ -119,15 +139,17 @@ public class BattleUIController : MonoBehaviour
 		ResAndObj.victoryDialog.gameObject.SetActive(false);
 		ResAndObj.failedDialog.gameObject.SetActive(false);
 		ResAndObj.reviveDialog.gameObject.SetActive(false);
+		ResAndObj.pauseDialog.gameObject.SetActive(false);
 		ResAndObj.skillResult.gameObject.SetActive(false);
 	}
 
 	/** 
-	 * How many towers the level takes, and the towers on offer
+	 * How many towers the level takes, and the towers on offer, each a button; play waits
 	 */
 	public void ShowTowerSelectDialog()
 	{
 		GameManager gm = GameManager.GetInstance();
+		Transform dialog = ResAndObj.towerSelectDialog.transform;
 		List<string> offer = new List<string>();
 		foreach (string type in DataDictionary.GetInstance().GetList(gm.towerXml))
 		{
@@ -136,10 +158,35 @@ public class BattleUIController : MonoBehaviour
 			if (chargeIndex >= 0 && !gm.profile.chargeTowerUnlocked[chargeIndex])
 				continue;
 			offer.Add(type);
+			if (dialog.FindChild(type) == null)
+				ResAndObj.NewButton(dialog, type, gameObject, "OnTowerSelectClicked", (offer.Count - 3) * 200f, -60f);
+			bool selected = Array.IndexOf(gm.GetSelectedTowers(), type) >= 0;
+			SetText(dialog.FindChild(type).GetComponent<tk2dTextMesh>(), selected ? type + " selected" : type);
 		}
 		SetText(ResAndObj.towerSelectDialog, "Towers " + gm.GetTowerNumber() + ": " + string.Join(" ", offer));
 		InitDialog();
 		ResAndObj.towerSelectDialog.gameObject.SetActive(true);
+		gm.GamePause(true);
+	}
+
+	/** 
+	 * A tower taken out of the selected, or put into an empty slot
+	 */
+	public void OnTowerSelectClicked(tk2dUIItem item)
+	{
+		string[] selected = GameManager.GetInstance().GetSelectedTowers();
+		int index = Array.IndexOf(selected, item.name);
+		if (index >= 0)
+			selected[index] = null;
+		else if (Array.IndexOf(selected, null) >= 0)
+			selected[Array.IndexOf(selected, null)] = item.name;
+		ShowTowerSelectDialog();
+	}
+
+	public void OnTowerSelectConfirm()
+	{
+		ResAndObj.towerSelectDialog.gameObject.SetActive(false);
+		GameManager.GetInstance().GamePause(false);
 	}
 
 	public void ShowVictory()
@@ -148,6 +195,28 @@ public class BattleUIController : MonoBehaviour
 		SetText(ResAndObj.victoryDialog, "Victory Stars " + gm.GetStarNumber() + " Score " + gm.GetScore());
 		InitDialog();
 		ResAndObj.victoryDialog.gameObject.SetActive(true);
+		ResAndObj.victoryDialog.transform.FindChild("Next").gameObject.SetActive(HasNextLevel());
+	}
+
+	/** 
+	 * A next level, as GameClear reckons it when it unlocks one
+	 */
+	private bool HasNextLevel()
+	{
+		GameManager gm = GameManager.GetInstance();
+		int[][] levelCount = UIMidlt.myMidlt.levelCount;
+		if (gm.GetMode() == 0)
+			return gm.GetLevel() < levelCount[0][gm.GetStageNumber()] - 1;
+		//Challenge and Minute number their levels across the stages
+		int number = gm.GetLevel();
+		int total = 0;
+		for (int i = 0; i < UIMidlt.myMidlt.stageCount; i++)
+		{
+			total += levelCount[gm.GetMode()][i];
+			if (i < gm.GetStageNumber())
+				number += levelCount[gm.GetMode()][i];
+		}
+		return number < total - 1;
 	}
 
 	public void ShowFailed()

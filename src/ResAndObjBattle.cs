@@ -20,6 +20,7 @@ public static partial class ResAndObj {
 	public static tk2dTextMesh victoryDialog;
 	public static tk2dTextMesh failedDialog;
 	public static tk2dTextMesh reviveDialog;
+	public static tk2dTextMesh pauseDialog;
 	public static GameObject lockOnIndicator;
 
 	public static void InitBattle() {
@@ -146,6 +147,10 @@ public static partial class ResAndObj {
 		topTime = NewText(topBar, "Time", -300f, 0f);
 		topWave = NewText(topBar, "Wave", 0f, 0f);
 		topSpeed = NewText(topBar, "Speed", 600f, 0f);
+		string[] speeds = new string[] {"x0.5", "x1", "x2", "x4"};
+		for (int i = 0; i < speeds.Length; i++)
+			NewButton(topBar, speeds[i], battleMain.gameObject, "OnSpeedClicked", 300f + i * 100f, -60f);
+		NewButton(topBar, "Pause", battleMain.gameObject, "OnPauseClicked", 300f, 0f);
 
 		//Skill bar
 		Transform skillBar = NewChild(battleMain, "SkillBar").transform;
@@ -167,10 +172,21 @@ public static partial class ResAndObj {
 		//Dialogs
 		Transform dialogs = NewChild(battleMain, "Dialogs").transform;
 		dialogs.localPosition = new Vector3(768f, 512f, -110f);
+		//Their buttons are children: active only while it is open
 		towerSelectDialog = NewText(dialogs, "TowerSelect", 0f, 0f);
+		NewButton(towerSelectDialog.transform, "Confirm", battleMain.gameObject, "OnTowerSelectConfirm", 0f, -120f);
 		victoryDialog = NewText(dialogs, "Victory", 0f, 0f);
+		NewButton(victoryDialog.transform, "Next", battleMain.gameObject, "GameNext", -200f, -60f);
+		NewRestartAndQuit(victoryDialog);
 		failedDialog = NewText(dialogs, "Failed", 0f, 0f);
+		NewRestartAndQuit(failedDialog);
 		reviveDialog = NewText(dialogs, "Revive", 0f, 0f);
+		NewButton(reviveDialog.transform, "BuyRevive", manager, "BuyRevive", -100f, -60f);
+		NewButton(reviveDialog.transform, "GiveUp", battleMain.gameObject, "GameOver", 100f, -60f);
+		pauseDialog = NewText(dialogs, "Paused", 0f, 0f);
+		pauseDialog.text = "Paused";
+		NewButton(pauseDialog.transform, "Resume", battleMain.gameObject, "OnResumeClicked", -200f, -60f);
+		NewRestartAndQuit(pauseDialog);
 
 		//Lock-on indicator
 		lockOnIndicator = NewChild(battleMain, "LockOn");
@@ -195,6 +211,12 @@ public static partial class ResAndObj {
 		GameObject text = NewChild(parent, name);
 		text.transform.localPosition = new Vector3(x, y, 0f);
 		return text.AddComponent<tk2dTextMesh>();
+	}
+
+	//GameManager's GameRestart and Quit
+	private static void NewRestartAndQuit(tk2dTextMesh dialog) {
+		NewButton(dialog.transform, "Restart", battleMain.gameObject, "GameRestart", 0f, -60f);
+		NewButton(dialog.transform, "Quit", battleMain.gameObject, "Quit", 200f, -60f);
 	}
 
 	private static GameObject NewSkillAnimation(string name) {

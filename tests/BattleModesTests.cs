@@ -132,13 +132,15 @@ public class BattleModesTests
 		Engine.Frames(340);
 		Assert.True(gm.enemys[0].IsElite());
 		Assert.Equal(2, gm.enemys.Count);
+		com.dlcx.billing.control.Control.paid = true;
 		gm.profile.thunder = 1;
 		Send("ThunderAttack");
 		Assert.True(Assert.Single(gm.enemys).IsElite());
 		Assert.Equal(0, gm.profile.thunder);
 		Engine.Frames(40);
 		Assert.Equal(2, gm.enemys.Count);
-		Send("OnReviveBuyResult", true);
+		gm.LossLife(10);
+		Click("Dialogs/Revive/BuyRevive");
 		Assert.True(Assert.Single(gm.enemys).IsElite());
 
 		Engine.Frames(109);
@@ -305,8 +307,10 @@ public class BattleModesTests
 		Until(() => Shown("Dialogs/Victory"));
 		Assert.Equal(10, gm.profile.levelProgress[0][0]);
 		Assert.Equal(0, gm.profile.levelProgress[0][1]);
-		Send("GameNext");
-		Engine.Frames(2);
+		Click("Dialogs/Victory/Next");
+		Engine.Frames(1);
+		Click("Dialogs/TowerSelect/Confirm");
+		Engine.Frames(1);
 		Assert.Equal(9, gm.GetLevel());
 		Until(() => Shown("Dialogs/Victory"));
 		Assert.Equal(10, gm.profile.levelProgress[0][0]);

@@ -35,7 +35,7 @@ public class BattleTests
 		Assert.Equal("RoadEnd 180", Road(1472, 428));
 		Assert.Equal(6, gm.towers.Count);
 		Assert.Equal(new Vector3(1216, 320, 0), Place("FrontMapLayer/Tower5"));
-		Assert.Equal("Towers 4: Eggplant Octopus Sprinkler Slime", Play.Text("Dialogs/TowerSelect"));
+		Assert.Equal("Towers 4: Eggplant Octopus Sprinkler Slime", ResAndObj.towerSelectDialog.text);
 		Assert.Equal("Gold 200", Play.Text("TopBar/Gold"));
 		Assert.Equal("Lives 10", Play.Text("TopBar/Lives"));
 		Assert.Equal("Wave 0/3", Play.Text("TopBar/Wave"));
@@ -52,7 +52,7 @@ public class BattleTests
 		Assert.Equal("Lair3", Sprite("FrontMapLayer/Obstacle0"));
 		Assert.Equal(new Vector3(1408, 256, 0), Place("FrontMapLayer/Obstacle0"));
 		Assert.Equal("ObstacleB", Sprite("FrontMapLayer/Obstacle1"));
-		Assert.Equal("Towers 4: Eggplant Octopus Battery Sprinkler Slime", Play.Text("Dialogs/TowerSelect"));
+		Assert.Equal("Towers 4: Eggplant Octopus Battery Sprinkler Slime", ResAndObj.towerSelectDialog.text);
 	}
 
 	[Fact]
@@ -173,14 +173,13 @@ public class BattleTests
 		Assert.Equal("Revive?", Play.Text("Dialogs/Revive"));
 
 		com.dlcx.billing.control.Control.paid = true;
-		GameObject.Find("Manager").SendMessage("BuyRevive");
+		Click("Dialogs/Revive/BuyRevive");
 		Assert.False(Shown("Dialogs/Revive"));
 		Assert.Equal("Lives 10", Play.Text("TopBar/Lives"));
 		Assert.True(gm.IsGamePlaying());
 
-		com.dlcx.billing.control.Control.paid = false;
 		gm.LossLife(10);
-		GameObject.Find("Manager").SendMessage("BuyRevive");
+		Click("Dialogs/Revive/GiveUp");
 		Assert.False(Shown("Dialogs/Revive"));
 		Assert.Equal("Failed", Play.Text("Dialogs/Failed"));
 		Assert.True(Shown("Audios/Failed"));
@@ -209,9 +208,10 @@ public class BattleTests
 		profile.levelProgress[0][0] = 5;
 		for (int i = 0; i < lost.Length; i++)
 		{
-			Send("GameRestart");
+			Click("Dialogs/Victory/Restart");
 			Engine.Frames(1);
-			gm.GamePause(false);
+			Click("TopBar/Pause");
+			Click("Dialogs/Paused/Resume");
 			gm.Cost(100);
 			gm.LossLife(lost[i]);
 			Until(() => !gm.IsGamePlaying());
@@ -227,17 +227,15 @@ public class BattleTests
 	{
 		Play.Start();
 		GameManager gm = Play.Battle(0, 0, 0);
-		Send("SetGameSpeed", 4f);
-		Send("SetGameSpeed", 3f);
-		Assert.Equal(4f, gm.GetGameSpeed());
-		Engine.Frames(74);
+		Click("TopBar/x4");
 		Assert.Equal("x4", Play.Text("TopBar/Speed"));
+		Engine.Frames(74);
 		Assert.Equal(-1, gm.GetWave());
 		Engine.Frames(1);
 		Assert.Equal(0, gm.GetWave());
 		Until(() => !gm.IsGamePlaying());
 
-		Send("GameNext");
+		Click("Dialogs/Victory/Next");
 		Engine.Frames(1);
 		Assert.Equal(1, UIMidlt.myMidlt.gkstate[2]);
 		Assert.Equal(1f, Time.timeScale);
@@ -247,28 +245,34 @@ public class BattleTests
 		Assert.Equal("Gold 300", Play.Text("TopBar/Gold"));
 		Assert.Equal("Wave 0/3", Play.Text("TopBar/Wave"));
 
-		Send("GamePause", true);
+		Click("Dialogs/TowerSelect/Confirm");
+		Click("TopBar/Pause");
 		Engine.Frames(400);
 		Assert.Equal(-1, gm.GetWave());
-		Send("GamePause", false);
+		Click("Dialogs/Paused/Resume");
+		Assert.False(Shown("Dialogs/Paused"));
 		Engine.Frames(301);
 		Assert.Equal(0, gm.GetWave());
 
 		gm.Cost(100);
-		Send("GameRestart");
+		Click("TopBar/Pause");
+		Click("Dialogs/Paused/Restart");
 		Engine.Frames(1);
+		Assert.False(Shown("Dialogs/Paused"));
 		Assert.Equal(-1, gm.GetWave());
 		Assert.Empty(gm.enemys);
 		Assert.Equal("Gold 300", Play.Text("TopBar/Gold"));
 		Assert.False(gm.IsGamePlaying());
-		Send("SetGameSpeed", 0.5f);
-		Send("GamePause", false);
+		Click("TopBar/x0.5");
+		Click("TopBar/Pause");
+		Click("Dialogs/Paused/Resume");
 		Engine.Frames(600);
 		Assert.Equal(-1, gm.GetWave());
 		Engine.Frames(2);
 		Assert.Equal(0, gm.GetWave());
 
-		Send("Quit");
+		Click("TopBar/Pause");
+		Click("Dialogs/Paused/Quit");
 		Engine.Frames(1);
 		Assert.False(Shown("BattleMain"));
 		Assert.True(Shown("themUI(Clone)"));

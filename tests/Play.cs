@@ -17,13 +17,22 @@ static class Play
 		Engine.Frames(1);
 	}
 
-	// The level list's button, as the example's battle command
-	public static GameManager Battle(int mode, int stage, int level)
+	// The level list's button, as the example's battle command: the tower select shows
+	public static GameManager Load(int mode, int stage, int level)
 	{
 		UIMidlt.myMidlt.gkstate = new int[] {mode, stage, level};
 		UIMidlt.myMidlt.StartCoroutine("LoadBattle");
 		Engine.Frames(2);
 		return GameManager.GetInstance();
+	}
+
+	// A battle with the tower select confirmed
+	public static GameManager Battle(int mode, int stage, int level)
+	{
+		GameManager gm = Load(mode, stage, level);
+		Click("Dialogs/TowerSelect/Confirm");
+		Engine.Frames(1);
+		return gm;
 	}
 
 	public static string Text(string path)

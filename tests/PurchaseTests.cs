@@ -97,7 +97,7 @@ public class PurchaseTests
 			AssertPaid(i + 1, 4);
 		}
 		Play.Battle(0, 0, 0);
-		string offer = Play.Text("Dialogs/TowerSelect");
+		string offer = ResAndObj.towerSelectDialog.text;
 		foreach (string tower in towers)
 			Assert.Contains(tower, offer);
 	}
@@ -150,7 +150,7 @@ public class PurchaseTests
 		gm.LossLife(10);
 		Assert.Equal("Revive?", Play.Text("Dialogs/Revive"));
 		com.dlcx.billing.control.Control.paid = true;
-		Send("BuyRevive");
+		Click("Dialogs/Revive/BuyRevive");
 		Engine.Frames(1);
 		Assert.Equal(10, gm.GetLives());
 		Assert.Equal("Lives 10", Play.Text("TopBar/Lives"));
@@ -161,7 +161,7 @@ public class PurchaseTests
 
 		gm.LossLife(10);
 		com.dlcx.billing.control.Control.paid = false;
-		Send("BuyRevive");
+		Click("Dialogs/Revive/BuyRevive");
 		Assert.Equal("Failed", Play.Text("Dialogs/Failed"));
 		Assert.False(gm.IsGamePlaying());
 		Assert.Single(WWW.requests);

@@ -16,15 +16,145 @@ public class BattleUIController : MonoBehaviour
 	{
 		"Thunder", "Landmine", "Freeze", "Shackles", "Super"
 	};
+	//Where the touch began
+	private Vector2 touchStart;
+	//The grid the action menu is for
+	private Integer2 actionGrid;
 
 	/** 
-	 * Keep the lock-on indicator on its moving entity
+	 * Keep the lock-on indicator on its moving entity; read a touch
 	 */
 	void Update()
 	{
 		DamageableEntity lockOn = GameManager.GetInstance().GetLockOn();
 		if (lockOn != null && ResAndObj.lockOnIndicator != null)
 			PlaceLockOnIndicator(lockOn);
+		if (Input.touchCount == 1)
+			TouchInput(Input.touches[0]);
+	}
+
+	/** 
+	 * In flash mode a stroke draws the flash; else a touch that begins and ends on one grid is a tap
+	 */
+	private void TouchInput(Touch touch)
+	{
+		GameManager gm = GameManager.GetInstance();
+		if (touch.phase == TouchPhase.Began)
+			touchStart = touch.position;
+		else if (touch.phase == TouchPhase.Moved && gm.IsFlashMode())
+			gm.SetFlash(touchStart, touch.position);
+		else if (touch.phase == TouchPhase.Ended && gm.IsFlashMode())
+		{
+			gm.SetFlash(touchStart, touch.position);
+			gm.EndFlash(touchStart, touch.position);
+		}
+		else if (touch.phase == TouchPhase.Ended && ToGrid(touch.position).Equals(ToGrid(touchStart)))
+			OnMapTapped(ToGrid(touch.position));
+	}
+
+	//The screen is the map, in map pixels
+	private Integer2 ToGrid(Vector2 position)
+	{
+		return new Integer2((int)(position.x / 128), (int)(position.y / 128));
+	}
+
+	/** 
+	 * A tap: the menu of an empty land or a tower, else the menu closes
+	 */
+	private void OnMapTapped(Integer2 grid)
+	{
+		ClearActionMenu();
+		//Off the map's 12x7 grids
+		if (grid.x >= 12 || grid.y >= 7)
+			return;
+		GameManager gm = GameManager.GetInstance();
+		Tower tower = TowerAt(grid);
+		if (gm.map.IsEmpty(grid) && !gm.map.IsRoad(grid))
+		{
+			OpenActionMenu(grid, "Build");
+			string[] selected = gm.GetSelectedTowers();
+			for (int i = 0; i < selected.Length; i++)
+			{
+				if (selected[i] != null)
+					NewMenuButton(selected[i], "OnBuildClicked", selected[i] + " " + Price(selected[i], 0), i);
+			}
+		}
+		else if (tower != null)
+		{
+			OpenActionMenu(grid, tower.GetEntityType() + " level " + tower.GetLevel());
+			if (tower.GetLevel() < 3)
+				NewMenuButton("Upgrade", "OnUpgradeClicked", "Upgrade " + Price(tower.GetEntityType(), tower.GetLevel() + 1), 0);
+			NewMenuButton("Sell", "OnSellClicked", "Sell " + SellValue(tower), 1);
+		}
+	}
+
+	/** 
+	 * Action menu: its buttons built at its grid
+	 */
+	private void OpenActionMenu(Integer2 grid, string text)
+	{
+		foreach (Transform button in ResAndObj.actionMenu.transform)
+			Destroy(button.gameObject);
+		actionGrid = grid;
+		Vector2 position = Map.GetPositionByGrid(grid);
+		ResAndObj.actionMenu.transform.localPosition = new Vector3(position.x, position.y, -100f);
+		SetText(ResAndObj.actionMenu, text);
+		ResAndObj.actionMenu.gameObject.SetActive(true);
+	}
+
+	private void NewMenuButton(string name, string method, string label, int index)
+	{
+		GameObject button = ResAndObj.NewButton(ResAndObj.actionMenu.transform, name, gameObject, method, 0f, -60f * (index + 1));
+		SetText(button.GetComponent<tk2dTextMesh>(), label);
+	}
+
+	public void OnBuildClicked(tk2dUIItem item)
+	{
+		if (GameManager.GetInstance().Cost(Price(item.name, 0)))
+			new Tower(item.name, 0, actionGrid);
+		ClearActionMenu();
+	}
+
+	/** 
+	 * The tower stands there at the next level
+	 */
+	public void OnUpgradeClicked()
+	{
+		Tower tower = TowerAt(actionGrid);
+		int level = tower.GetLevel() + 1;
+		if (GameManager.GetInstance().Cost(Price(tower.GetEntityType(), level)))
+		{
+			tower.Destroy();
+			new Tower(tower.GetEntityType(), level, actionGrid);
+		}
+		ClearActionMenu();
+	}
+
+	public void OnSellClicked()
+	{
+		Tower tower = TowerAt(actionGrid);
+		tower.Destroy();
+		GameManager.GetInstance().AddGold(SellValue(tower));
+		ClearActionMenu();
+	}
+
+	private Tower TowerAt(Integer2 grid)
+	{
+		return GameManager.GetInstance().towers.Find(t => t.GetPosition().Equals(Map.GetPositionByGrid(grid)));
+	}
+
+	private int Price(string type, int level)
+	{
+		return DataDictionary.GetInstance().GetInt(GameManager.GetInstance().towerXml, "Price", "Level" + level, type);
+	}
+
+	//Half of what its levels cost, as GameClear counts a standing tower
+	private int SellValue(Tower tower)
+	{
+		float cost = 0;
+		for (int i = 0; i < tower.GetLevel() + 1; i++)
+			cost += Price(tower.GetEntityType(), i);
+		return Mathf.FloorToInt(cost * 0.5f);
 	}
 
 	/** 

@@ -152,9 +152,8 @@ public class BattleModesTests
 		AudioSource music = ResAndObj.backgroundAudio.GetComponent<AudioSource>();
 		Until(() => music.clip == ResAndObj.audioBGBoss);
 		Vector2 at = gm.boss.GetPosition();
-		gm.SetFlash(new Vector2(at.x, 0), new Vector2(at.x + 1, 900));
-		Assert.Equal(new Vector3(at.x + 0.5f, 450, 0), GameObject.Find("Flashes/Flash").transform.localPosition);
-		gm.EndFlash(new Vector2(at.x, 0), new Vector2(at.x + 1, 900));
+		Finger(TouchPhase.Began, at.x, 0);
+		Finger(TouchPhase.Ended, at.x + 1, 900);
 		Assert.Null(GameObject.Find("Flashes/Flash"));
 		Engine.Frames(1);
 		Assert.True(gm.boss.IsDead());

@@ -27,6 +27,63 @@ public class ControlsTests
 	}
 
 	[Fact]
+	public void ATapOnEmptyLandBuildsASelectedTowerWhenTheGoldAllows()
+	{
+		Play.Start();
+		GameManager gm = Play.Load(0, 0, 0);
+		Click("TowerSelect/Eggplant");
+		Click("TowerSelect/Confirm");
+		Tap(1, 1);
+		Assert.Equal("Eggplant 100", Play.Text("ActionMenu/Eggplant"));
+		Tap(5, 3);
+		Assert.False(Shown("ActionMenu"));
+		Tap(1, 1);
+		Click("ActionMenu/Eggplant");
+		Assert.False(Shown("ActionMenu"));
+		Assert.Equal(Map.GetPositionByGrid(new Integer2(1, 1)), gm.towers[6].GetPosition());
+		Tap(2, 1);
+		Click("ActionMenu/Eggplant");
+		Assert.Equal("Gold 0", Play.Text("TopBar/Gold"));
+		Tap(3, 1);
+		Click("ActionMenu/Eggplant");
+		Assert.Equal(8, gm.towers.Count);
+		Assert.Equal("Gold 0", Play.Text("TopBar/Gold"));
+	}
+
+	[Fact]
+	public void ATowersMenuUpgradesAndSellsIt()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 1);
+		Tap(4, 2);
+		Assert.Equal("Eggplant level 2", Play.Text("BattleMain/ActionMenu"));
+		Assert.Equal("Sell 180", Play.Text("ActionMenu/Sell"));
+		Click("ActionMenu/Upgrade");
+		Assert.Equal("Gold 140", Play.Text("TopBar/Gold"));
+		Tap(4, 2);
+		Assert.Equal("Eggplant level 3", Play.Text("BattleMain/ActionMenu"));
+		Assert.False(Shown("ActionMenu/Upgrade"));
+		Click("ActionMenu/Sell");
+		Assert.Equal("Gold 400", Play.Text("TopBar/Gold"));
+		Assert.Equal(2, gm.towers.Count);
+		Assert.True(gm.map.IsEmpty(new Integer2(4, 2)));
+	}
+
+	[Fact]
+	public void AStrokeAcrossTheBossDrawsTheFlashAndHitsIt()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 2);
+		Until(() => gm.boss != null);
+		Vector2 at = gm.boss.GetPosition();
+		Finger(TouchPhase.Began, at.x, 0);
+		Finger(TouchPhase.Moved, at.x + 1, 900);
+		Assert.Equal(new Vector3(at.x + 0.5f, 450, 0), GameObject.Find("Flashes/Flash").transform.localPosition);
+		Finger(TouchPhase.Ended, at.x + 1, 900);
+		Until(() => ResAndObj.centerBar.text == "Chieftain defeated!");
+	}
+
+	[Fact]
 	public void NoNextAfterAStagesLastLevel()
 	{
 		Play.Start();

@@ -76,4 +76,19 @@ static class Play
 	{
 		GameObject.Find("BattleMain").SendMessage(method, arg);
 	}
+
+	// A touch for a frame
+	public static void Finger(TouchPhase phase, float x, float y)
+	{
+		Input.SetTouch(phase, new Vector2(x, y));
+		Engine.Frames(1);
+	}
+
+	// A tap on a grid
+	public static void Tap(int x, int y)
+	{
+		Vector2 at = Map.GetPositionByGrid(new Integer2(x, y));
+		Finger(TouchPhase.Began, at.x, at.y);
+		Finger(TouchPhase.Ended, at.x, at.y);
+	}
 }

@@ -20,6 +20,8 @@ public class BattleUIController : MonoBehaviour
 	private Vector2 touchStart;
 	//The grid the action menu is for
 	private Integer2 actionGrid;
+	//A landmine waits for a tap on the road
+	private bool landmineWaiting;
 
 	/** 
 	 * Keep the lock-on indicator on its moving entity; read a touch
@@ -59,7 +61,7 @@ public class BattleUIController : MonoBehaviour
 	}
 
 	/** 
-	 * A tap: the menu of an empty land or a tower, else the menu closes
+	 * A tap: a waiting landmine on a road, the menu of an empty land or a tower, else the menu closes
 	 */
 	private void OnMapTapped(Integer2 grid)
 	{
@@ -69,7 +71,13 @@ public class BattleUIController : MonoBehaviour
 			return;
 		GameManager gm = GameManager.GetInstance();
 		Tower tower = TowerAt(grid);
-		if (gm.map.IsEmpty(grid) && !gm.map.IsRoad(grid))
+		if (landmineWaiting && gm.map.IsRoad(grid) && gm.map.IsEmpty(grid))
+		{
+			gm.BuriedLandmine(grid);
+			SkillMenuClose();
+			ResetSkillBar();
+		}
+		else if (gm.map.IsEmpty(grid) && !gm.map.IsRoad(grid))
 		{
 			OpenActionMenu(grid, "Build");
 			string[] selected = gm.GetSelectedTowers();
@@ -232,10 +240,7 @@ public class BattleUIController : MonoBehaviour
 	public void ResetSkillBar()
 	{
 		Profile profile = GameManager.GetInstance().profile;
-		int[] counts = new int[]
-		{
-			profile.thunder, profile.landmine, profile.freeze, profile.shackles, profile.super
-		};
+		int[] counts = SkillCounts();
 		for (int i = 0; i < skillNames.Length; i++)
 		{
 			if (profile.skillUnlocked[i])
@@ -245,8 +250,41 @@ public class BattleUIController : MonoBehaviour
 		}
 	}
 
+	private int[] SkillCounts()
+	{
+		Profile profile = GameManager.GetInstance().profile;
+		return new int[]
+		{
+			profile.thunder, profile.landmine, profile.freeze, profile.shackles, profile.super
+		};
+	}
+
+	/** 
+	 * A skill's button: a locked one asks to unlock it, else one is used
+	 */
+	public void OnSkillClicked(tk2dUIItem item)
+	{
+		GameManager gm = GameManager.GetInstance();
+		int index = Array.IndexOf(skillNames, item.name);
+		if (!gm.profile.skillUnlocked[index])
+			ResAndObj.manager.SendMessage("Unlock" + item.name);
+		else if (SkillCounts()[index] > 0 && item.name == "Landmine")
+		{
+			landmineWaiting = true;
+			SetText(ResAndObj.skillMenu, "Tap a road for the landmine");
+			ResAndObj.skillMenu.gameObject.SetActive(true);
+		}
+		else if (SkillCounts()[index] > 0)
+		{
+			//ThunderAttack, FreezeAttack, ShacklesAttack or SuperAttack
+			gm.gameObject.SendMessage(item.name + "Attack");
+			ResetSkillBar();
+		}
+	}
+
 	public void SkillMenuClose()
 	{
+		landmineWaiting = false;
 		ResAndObj.skillMenu.gameObject.SetActive(false);
 	}
 

@@ -158,7 +158,7 @@ public static partial class ResAndObj {
 		string[] skills = new string[] {"Thunder", "Landmine", "Freeze", "Shackles", "Super"};
 		skillTexts = new tk2dTextMesh[skills.Length];
 		for (int i = 0; i < skills.Length; i++)
-			skillTexts[i] = NewText(skillBar, skills[i], (i - 2) * 300f, 0f);
+			skillTexts[i] = NewButton(skillBar, skills[i], battleMain.gameObject, "OnSkillClicked", (i - 2) * 300f, 0f).GetComponent<tk2dTextMesh>();
 		skillResult = NewText(skillBar, "Result", 0f, 60f);
 		skillMenu = NewText(battleMain, "SkillMenu", 768f, 160f);
 		skillMenu.gameObject.SetActive(false);

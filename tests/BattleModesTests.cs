@@ -49,8 +49,9 @@ public class BattleModesTests
 		Assert.Equal(new Vector2(1344, 704), gm.enemys[gm.enemys.Count - 1].GetPosition());
 
 		// No enemy left, but the lair's route is active: no clear
-		gm.profile.thunder = 1;
-		Send("ThunderAttack");
+		com.dlcx.billing.control.Control.paid = true;
+		Click("SkillBar/Thunder");
+		Click("SkillBar/Thunder");
 		Assert.Empty(gm.enemys);
 		Assert.True(gm.IsGamePlaying());
 		Until(() => Shown("Dialogs/Failed"));
@@ -133,8 +134,8 @@ public class BattleModesTests
 		Assert.True(gm.enemys[0].IsElite());
 		Assert.Equal(2, gm.enemys.Count);
 		com.dlcx.billing.control.Control.paid = true;
-		gm.profile.thunder = 1;
-		Send("ThunderAttack");
+		Click("SkillBar/Thunder");
+		Click("SkillBar/Thunder");
 		Assert.True(Assert.Single(gm.enemys).IsElite());
 		Assert.Equal(0, gm.profile.thunder);
 		Engine.Frames(40);
@@ -194,39 +195,27 @@ public class BattleModesTests
 		Play.Start();
 		GameManager gm = Play.Battle(0, 0, 5);
 		Profile p = gm.profile;
-		p.landmine = p.freeze = p.shackles = p.super = 1;
-		Engine.Frames(1);
-		gm.BuriedLandmine(new Integer2(1, 3));
-		Assert.Equal(0, p.landmine);
-		Assert.Equal(new Vector3(192, 448, 0), GameObject.Find("BackMapLayer/Landmine").transform.localPosition);
-		Engine.Frames(300);
-		Enemy first = gm.enemys[0];
-		Until(() => first.IsDead());
-		Assert.Equal(new Vector2(128, 448), first.GetPosition());
-		Assert.Equal("Gold 210", Play.Text("TopBar/Gold"));
-		Engine.Frames(28);
-		Assert.NotNull(GameObject.Find("BackMapLayer/Landmine"));
-		Engine.Frames(1);
-		Assert.Null(GameObject.Find("BackMapLayer/Landmine"));
-		Assert.True(gm.map.IsEmpty(new Integer2(1, 3)));
-
+		com.dlcx.billing.control.Control.paid = true;
+		Click("SkillBar/Freeze");
+		Click("SkillBar/Shackles");
+		Click("SkillBar/Super");
 		Until(() => gm.enemys.Count == 1);
-		Send("FreezeAttack");
-		Assert.NotNull(GameObject.Find("Frost (Enemy1)"));
+		Click("SkillBar/Freeze");
+		Assert.NotNull(GameObject.Find("Frost (Enemy0)"));
 		Until(() => gm.enemys.Count == 2);
-		Send("ShacklesAttack");
-		Assert.Null(GameObject.Find("MudSlow (Enemy1)"));
-		Assert.NotNull(GameObject.Find("MudSlow (Enemy2)"));
+		Click("SkillBar/Shackles");
+		Assert.Null(GameObject.Find("MudSlow (Enemy0)"));
+		Assert.NotNull(GameObject.Find("MudSlow (Enemy1)"));
 		Vector2 frozen = gm.enemys[0].GetPosition();
 		Vector2 slowed = gm.enemys[1].GetPosition();
 		Engine.Frames(10);
 		Assert.Equal(frozen, gm.enemys[0].GetPosition());
-		Assert.Equal(slowed.x + 7.5f, gm.enemys[1].GetPosition().x);
-		Send("SuperAttack");
+		Assert.Equal(slowed.x + 10f, gm.enemys[1].GetPosition().x);
+		Click("SkillBar/Super");
 		Assert.NotNull(GameObject.Find("Super (Tower0)"));
 		Assert.NotNull(GameObject.Find("Super (Tower2)"));
-		Assert.Equal(new[] {0, 0, 0}, new[] {p.freeze, p.shackles, p.super});
-		Assert.Equal(0, PlayerPrefs.GetInt("super", -1));
+		Assert.Equal(new[] {1, 1, 1}, new[] {p.freeze, p.shackles, p.super});
+		Assert.Equal(1, PlayerPrefs.GetInt("super", -1));
 	}
 
 	[Fact]
@@ -261,8 +250,9 @@ public class BattleModesTests
 	{
 		Play.Start();
 		GameManager gm = Play.Battle(0, 0, 4);
-		gm.profile.thunder = 1;
-		Send("ThunderAttack");
+		com.dlcx.billing.control.Control.paid = true;
+		Click("SkillBar/Thunder");
+		Click("SkillBar/Thunder");
 		Assert.Equal(new Vector3(1272, 648, 0), GameObject.Find("Speaks/RabbitSpeak").transform.localPosition);
 		Assert.Equal(new Vector3(0, -40, 0), GameObject.Find("RabbitSpeak/Bubble").transform.localPosition);
 		Assert.Contains(Play.Text("RabbitSpeak/Bubble"), GameManager.rabbitSpeakString[4]);

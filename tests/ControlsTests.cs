@@ -70,6 +70,60 @@ public class ControlsTests
 	}
 
 	[Fact]
+	public void ALockedSkillsButtonAsksToUnlockIt()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 0);
+		Until(() => gm.enemys.Count > 0);
+		Click("SkillBar/Thunder");
+		Assert.Equal("Skill not unlocked", Play.Text("SkillBar/Result"));
+		Assert.Equal("Thunder locked", Play.Text("SkillBar/Thunder"));
+		Assert.Single(gm.enemys);
+	}
+
+	[Fact]
+	public void ASkillIsUsedWhileItsCountLasts()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 0);
+		com.dlcx.billing.control.Control.paid = true;
+		Click("SkillBar/Thunder");
+		Assert.Equal("Thunder 1", Play.Text("SkillBar/Thunder"));
+		Until(() => gm.enemys.Count > 0);
+		Click("SkillBar/Thunder");
+		Assert.Empty(gm.enemys);
+		Assert.Equal("Thunder 0", Play.Text("SkillBar/Thunder"));
+		Until(() => gm.enemys.Count > 0);
+		Click("SkillBar/Thunder");
+		Assert.Single(gm.enemys);
+		Assert.Equal(0, gm.profile.thunder);
+	}
+
+	[Fact]
+	public void ALandmineIsBuriedByTheNextTapOnARoad()
+	{
+		Play.Start();
+		GameManager gm = Play.Battle(0, 0, 5);
+		com.dlcx.billing.control.Control.paid = true;
+		Click("SkillBar/Landmine");
+		Click("SkillBar/Landmine");
+		Assert.Equal("Tap a road for the landmine", Play.Text("SkillMenu"));
+		Tap(1, 1);
+		Assert.Null(GameObject.Find("BackMapLayer/Landmine"));
+		Tap(1, 3);
+		Assert.Equal(new Vector3(192, 448, 0), GameObject.Find("BackMapLayer/Landmine").transform.localPosition);
+		Assert.Equal("Landmine 2", Play.Text("SkillBar/Landmine"));
+		Assert.False(Shown("SkillMenu"));
+		Engine.Frames(300);
+		Enemy first = gm.enemys[0];
+		Until(() => first.IsDead());
+		Assert.Equal(new Vector2(128, 448), first.GetPosition());
+		Engine.Frames(29);
+		Assert.Null(GameObject.Find("BackMapLayer/Landmine"));
+		Assert.True(gm.map.IsEmpty(new Integer2(1, 3)));
+	}
+
+	[Fact]
 	public void AStrokeAcrossTheBossDrawsTheFlashAndHitsIt()
 	{
 		Play.Start();

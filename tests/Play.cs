@@ -71,12 +71,6 @@ static class Play
 		GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick();
 	}
 
-	// A battle's button
-	public static void Send(string method, object arg = null)
-	{
-		GameObject.Find("BattleMain").SendMessage(method, arg);
-	}
-
 	// A touch for a frame
 	public static void Finger(TouchPhase phase, float x, float y)
 	{

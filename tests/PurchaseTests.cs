@@ -69,11 +69,8 @@ public class PurchaseTests
 	{
 		Play.Start();
 		Play.Battle(0, 0, 0);
-		Send("UnlockFreeze");
-		Assert.Equal("Skill not unlocked", Play.Text("SkillBar/Result"));
-		Assert.Equal("Freeze locked", Play.Text("SkillBar/Freeze"));
 		com.dlcx.billing.control.Control.paid = true;
-		Send("UnlockFreeze");
+		Click("SkillBar/Freeze");
 		Assert.Equal("Skill unlocked", Play.Text("SkillBar/Result"));
 		Assert.Equal("Freeze 2", Play.Text("SkillBar/Freeze"));
 		Assert.Equal("Thunder locked", Play.Text("SkillBar/Thunder"));

@@ -17,13 +17,22 @@ static class Play
 		Engine.Frames(1);
 	}
 
-	// The level list's button, as the example's battle command
-	public static GameManager Battle(int mode, int stage, int level)
+	// The level list's button, as the example's battle command: the tower select shows
+	public static GameManager Load(int mode, int stage, int level)
 	{
 		UIMidlt.myMidlt.gkstate = new int[] {mode, stage, level};
 		UIMidlt.myMidlt.StartCoroutine("LoadBattle");
 		Engine.Frames(2);
 		return GameManager.GetInstance();
+	}
+
+	// A battle with the tower select confirmed
+	public static GameManager Battle(int mode, int stage, int level)
+	{
+		GameManager gm = Load(mode, stage, level);
+		Click("Dialogs/TowerSelect/Confirm");
+		Engine.Frames(1);
+		return gm;
 	}
 
 	public static string Text(string path)
@@ -62,9 +71,18 @@ static class Play
 		GameObject.Find(path).GetComponent<tk2dUIItem>().SimulateClick();
 	}
 
-	// A battle's button
-	public static void Send(string method, object arg = null)
+	// A touch for a frame
+	public static void Finger(TouchPhase phase, float x, float y)
 	{
-		GameObject.Find("BattleMain").SendMessage(method, arg);
+		Input.SetTouch(phase, new Vector2(x, y));
+		Engine.Frames(1);
+	}
+
+	// A tap on a grid
+	public static void Tap(int x, int y)
+	{
+		Vector2 at = Map.GetPositionByGrid(new Integer2(x, y));
+		Finger(TouchPhase.Began, at.x, at.y);
+		Finger(TouchPhase.Ended, at.x, at.y);
 	}
 }

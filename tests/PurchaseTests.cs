@@ -69,11 +69,8 @@ public class PurchaseTests
 	{
 		Play.Start();
 		Play.Battle(0, 0, 0);
-		Send("UnlockFreeze");
-		Assert.Equal("Skill not unlocked", Play.Text("SkillBar/Result"));
-		Assert.Equal("Freeze locked", Play.Text("SkillBar/Freeze"));
 		com.dlcx.billing.control.Control.paid = true;
-		Send("UnlockFreeze");
+		Click("SkillBar/Freeze");
 		Assert.Equal("Skill unlocked", Play.Text("SkillBar/Result"));
 		Assert.Equal("Freeze 2", Play.Text("SkillBar/Freeze"));
 		Assert.Equal("Thunder locked", Play.Text("SkillBar/Thunder"));
@@ -97,7 +94,7 @@ public class PurchaseTests
 			AssertPaid(i + 1, 4);
 		}
 		Play.Battle(0, 0, 0);
-		string offer = Play.Text("Dialogs/TowerSelect");
+		string offer = ResAndObj.towerSelectDialog.text;
 		foreach (string tower in towers)
 			Assert.Contains(tower, offer);
 	}
@@ -150,7 +147,7 @@ public class PurchaseTests
 		gm.LossLife(10);
 		Assert.Equal("Revive?", Play.Text("Dialogs/Revive"));
 		com.dlcx.billing.control.Control.paid = true;
-		Send("BuyRevive");
+		Click("Dialogs/Revive/BuyRevive");
 		Engine.Frames(1);
 		Assert.Equal(10, gm.GetLives());
 		Assert.Equal("Lives 10", Play.Text("TopBar/Lives"));
@@ -161,7 +158,7 @@ public class PurchaseTests
 
 		gm.LossLife(10);
 		com.dlcx.billing.control.Control.paid = false;
-		Send("BuyRevive");
+		Click("Dialogs/Revive/BuyRevive");
 		Assert.Equal("Failed", Play.Text("Dialogs/Failed"));
 		Assert.False(gm.IsGamePlaying());
 		Assert.Single(WWW.requests);

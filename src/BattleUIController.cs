@@ -198,8 +198,12 @@ public class BattleUIController : MonoBehaviour
 		ResetTopGameSpeed();
 	}
 
+	//Not over another dialog
 	public void OnPauseClicked()
 	{
+		foreach (Transform dialog in ResAndObj.pauseDialog.transform.parent)
+			if (dialog.gameObject.activeSelf)
+				return;
 		GameManager.GetInstance().GamePause(true);
 		InitDialog();
 		ResAndObj.pauseDialog.gameObject.SetActive(true);

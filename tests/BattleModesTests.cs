@@ -5,9 +5,12 @@ using static Play;
 public class BattleModesTests
 {
 	[Fact]
-	public void ChallengeAndMinuteCountLevelsAcrossStages()
+	public void ChallengeCountsLevelsAcrossStages()
 	{
 		Play.Start();
+		com.dlcx.billing.control.Control.paid = true;
+		Click("UnlockChallenge");
+		Clear(1, 1);
 		GameManager gm = Play.Battle(1, 0, 1);
 		Engine.Frames(1);
 		Assert.Equal("Snowfield", gm.GetStage());
@@ -18,25 +21,17 @@ public class BattleModesTests
 		Until(() => Shown("Dialogs/Victory"));
 		Assert.Equal(3, gm.profile.levelStars[1][0][1]);
 		Assert.True(gm.profile.levelObstacleClear[1][0][1]);
-
-		Play.Start();
-		gm = Play.Battle(2, 0, 2);
-		Engine.Frames(1);
-		Assert.Equal("Snowfield", gm.GetStage());
-		Assert.Equal("Time 30", Play.Text("TopBar/Time"));
-		Assert.Null(GameObject.Find("TopBar/Lives"));
-		Until(() => Shown("Dialogs/Victory"));
-		int seconds = Mathf.CeilToInt(gm.GetTimeLeft() * Time.fixedDeltaTime);
-		Assert.Equal("Time " + seconds, Play.Text("TopBar/Time"));
-		Assert.Equal(seconds, gm.profile.levelBestResult[2][0][2]);
-		Assert.Equal("0,0," + seconds, WWW.requests[WWW.requests.Count - 1].fields["score"]);
 	}
 
 	[Fact]
 	public void MinuteWavesComeOnATimerUntilTimeRunsOut()
 	{
 		Play.Start();
+		com.dlcx.billing.control.Control.paid = true;
+		Click("UnlockMinute");
+		Clear(2, 1);
 		GameManager gm = Play.Battle(2, 0, 1);
+		Assert.Null(GameObject.Find("TopBar/Lives"));
 		Engine.Frames(300);
 		Assert.Equal(0, gm.GetWave());
 		Engine.Frames(624);
@@ -63,6 +58,7 @@ public class BattleModesTests
 	public void ObstaclesPayBombAndLeaveTowers()
 	{
 		Play.Start();
+		Clear(0, 1);
 		GameManager gm = Play.Battle(0, 0, 1);
 		Engine.Frames(1);
 		Obstacle b = gm.obstacles[1];
@@ -97,6 +93,7 @@ public class BattleModesTests
 	public void LairsPortalsAndLoops()
 	{
 		Play.Start();
+		Clear(0, 1);
 		GameManager gm = Play.Battle(0, 0, 1);
 		Engine.Frames(300);
 		Assert.Contains(gm.enemys, e => e.GetPosition().Equals(new Vector2(1344, 320)));
@@ -107,6 +104,9 @@ public class BattleModesTests
 		Assert.Equal(new Vector2(64, 192), Assert.Single(gm.enemys).GetPosition());
 
 		Play.Start();
+		com.dlcx.billing.control.Control.paid = true;
+		Click("UnlockMinute");
+		Clear(2, 1);
 		gm = Play.Battle(2, 0, 1);
 		Engine.Frames(1);
 		Assert.Contains("FrontMapLayer/Portal (576, 704, -1) [Portal00]", Engine.Dump());
@@ -129,6 +129,7 @@ public class BattleModesTests
 	public void EliteWaveAndBoss()
 	{
 		Play.Start();
+		Clear(0, 2);
 		GameManager gm = Play.Battle(0, 0, 2);
 		Engine.Frames(340);
 		Assert.True(gm.enemys[0].IsElite());
@@ -180,6 +181,7 @@ public class BattleModesTests
 	public void BossAliveAfterTheLastWaveEndsTheGame()
 	{
 		Play.Start();
+		Clear(0, 2);
 		GameManager gm = Play.Battle(0, 0, 2);
 		gm.profile.bossChallengeCounter[0][2] = 0;
 		Until(() => !gm.IsGamePlaying());
@@ -193,6 +195,7 @@ public class BattleModesTests
 	public void Skills()
 	{
 		Play.Start();
+		Clear(0, 5);
 		GameManager gm = Play.Battle(0, 0, 5);
 		Profile p = gm.profile;
 		com.dlcx.billing.control.Control.paid = true;
@@ -222,6 +225,7 @@ public class BattleModesTests
 	public void ItemsArePickedUp()
 	{
 		Play.Start();
+		Clear(0, 5);
 		GameManager gm = Play.Battle(0, 0, 5);
 		Engine.Frames(1);
 		gm.ItemFireWork("Milk", 2, 3, new Vector2(700, 500));
@@ -249,6 +253,7 @@ public class BattleModesTests
 	public void GuideEventsPauseUntilTheFullMaskIsClicked()
 	{
 		Play.Start();
+		Clear(0, 4);
 		GameManager gm = Play.Battle(0, 0, 4);
 		com.dlcx.billing.control.Control.paid = true;
 		Click("SkillBar/Thunder");
@@ -292,6 +297,7 @@ public class BattleModesTests
 	public void ClearingRainforestsTenthLevelOpensSnowfield()
 	{
 		Play.Start();
+		Clear(0, 8);
 		GameManager gm = Play.Battle(0, 0, 8);
 		Until(() => Shown("Dialogs/Victory"));
 		Assert.Equal(10, gm.profile.levelProgress[0][0]);

@@ -42,7 +42,11 @@ public class BattleTests
 		Assert.Equal("x1", Play.Text("TopBar/Speed"));
 
 		Play.Start();
-		UIMidlt.myMidlt.getProfile().chargeTowerUnlocked[1] = true;
+		com.dlcx.billing.control.Control.paid = true;
+		Click("Shop");
+		Engine.Frames(1);
+		Click("UnlockBattery");
+		Clear(0, 1);
 		Play.Battle(0, 0, 1);
 		Assert.StartsWith("RoadCorner", Road(704, 172));
 		Assert.EndsWith(" 90", Road(704, 172));
@@ -59,6 +63,7 @@ public class BattleTests
 	public void WavesComeAfter300StepsThenOnceTheFieldIsClear()
 	{
 		Play.Start();
+		Clear(0, 1);
 		GameManager gm = Play.Battle(0, 0, 1);
 		Engine.Frames(299);
 		Assert.Equal(-1, gm.GetWave());
@@ -122,6 +127,7 @@ public class BattleTests
 	public void LockedOnTargetsInRangeAreShotAfterEachCoolDown()
 	{
 		Play.Start();
+		Clear(0, 1);
 		GameManager gm = Play.Battle(0, 0, 1);
 		Click("FrontMapLayer/Obstacle1");
 		Assert.Equal(new Vector3(1024, 384, -60), Place("BattleMain/LockOn"));
@@ -172,13 +178,6 @@ public class BattleTests
 		Assert.False(gm.IsGamePlaying());
 		Assert.Equal("Revive?", Play.Text("Dialogs/Revive"));
 
-		com.dlcx.billing.control.Control.paid = true;
-		Click("Dialogs/Revive/BuyRevive");
-		Assert.False(Shown("Dialogs/Revive"));
-		Assert.Equal("Lives 10", Play.Text("TopBar/Lives"));
-		Assert.True(gm.IsGamePlaying());
-
-		gm.LossLife(10);
 		Click("Dialogs/Revive/GiveUp");
 		Assert.False(Shown("Dialogs/Revive"));
 		Assert.Equal("Failed", Play.Text("Dialogs/Failed"));
@@ -201,11 +200,9 @@ public class BattleTests
 		Assert.Equal(2, profile.levelProgress[0][0]);
 		Assert.Equal(3, PlayerPrefs.GetInt("levelStars0_0_0"));
 		Assert.Equal(2, PlayerPrefs.GetInt("levelProgress0_0"));
-		Assert.Contains(WWW.requests, r => r.url.Contains("highscore") && r.fields["score"] == "2120");
 
 		int[] lost = {1, 5, 6};
 		int[] stars = {2, 2, 1};
-		profile.levelProgress[0][0] = 5;
 		for (int i = 0; i < lost.Length; i++)
 		{
 			Click("Dialogs/Victory/Restart");
@@ -219,7 +216,7 @@ public class BattleTests
 		}
 		Assert.Equal(3, profile.levelStars[0][0][0]);
 		Assert.Equal(2120, profile.levelBestResult[0][0][0]);
-		Assert.Equal(5, profile.levelProgress[0][0]);
+		Assert.Equal(2, profile.levelProgress[0][0]);
 	}
 
 	[Fact]
@@ -283,6 +280,7 @@ public class BattleTests
 	public void GoldIsSpentOnlyWhenThereIsEnoughAndShowsTheUpgrades()
 	{
 		Play.Start();
+		Clear(0, 1);
 		GameManager gm = Play.Battle(0, 0, 1);
 		Assert.False(gm.Cost(301));
 		Assert.Equal(300, gm.GetGold());

@@ -9,7 +9,9 @@ public class ControlsTests
 	{
 		Play.Start();
 		com.dlcx.billing.control.Control.paid = true;
-		GameObject.Find("Manager").SendMessage("UnlockBattery");
+		Click("Shop");
+		Engine.Frames(1);
+		Click("UnlockBattery");
 		GameManager gm = Play.Load(0, 0, 0);
 		foreach (string tower in new[] {"Eggplant", "Octopus", "Battery", "Sprinkler", "Slime"})
 			Click("TowerSelect/" + tower);
@@ -54,6 +56,7 @@ public class ControlsTests
 	public void ATowersMenuUpgradesAndSellsIt()
 	{
 		Play.Start();
+		Clear(0, 1);
 		GameManager gm = Play.Battle(0, 0, 1);
 		Tap(4, 2);
 		Assert.Equal("Eggplant level 2", Play.Text("BattleMain/ActionMenu"));
@@ -103,6 +106,7 @@ public class ControlsTests
 	public void ALandmineIsBuriedByTheNextTapOnARoad()
 	{
 		Play.Start();
+		Clear(0, 5);
 		GameManager gm = Play.Battle(0, 0, 5);
 		com.dlcx.billing.control.Control.paid = true;
 		Click("SkillBar/Landmine");
@@ -127,6 +131,7 @@ public class ControlsTests
 	public void AStrokeAcrossTheBossDrawsTheFlashAndHitsIt()
 	{
 		Play.Start();
+		Clear(0, 2);
 		GameManager gm = Play.Battle(0, 0, 2);
 		Until(() => gm.boss != null);
 		Vector2 at = gm.boss.GetPosition();
@@ -141,6 +146,10 @@ public class ControlsTests
 	public void NoNextAfterAStagesLastLevel()
 	{
 		Play.Start();
+		com.dlcx.billing.control.Control.paid = true;
+		Click("Levels");
+		Engine.Frames(1);
+		Click("UnlockSnowfield");
 		Play.Battle(0, 1, 0);
 		Until(() => Shown("Dialogs/Victory"));
 		Assert.False(Shown("Dialogs/Victory/Next"));

@@ -35,6 +35,30 @@ static class Play
 		return gm;
 	}
 
+	// The mode's first levels cleared in turn, as a player does: the guide's masks clicked, a stroke
+	// across the boss, Quit at the victory; then the same random numbers as after Start
+	public static void Clear(int mode, int levels)
+	{
+		for (int level = 0; level < levels; level++)
+		{
+			GameManager gm = Battle(mode, 0, level);
+			Until(() =>
+			{
+				if (Shown("Guide/FullMask"))
+					Click("Guide/FullMask");
+				if (gm.IsFlashMode())
+				{
+					Finger(TouchPhase.Began, gm.boss.GetPosition().x, 0);
+					Finger(TouchPhase.Ended, gm.boss.GetPosition().x, 900);
+				}
+				return Shown("Dialogs/Victory");
+			});
+			Click("Dialogs/Victory/Quit");
+			Engine.Frames(1);
+		}
+		Random.InitState(1);
+	}
+
 	public static string Text(string path)
 	{
 		return GameObject.Find(path).GetComponent<tk2dTextMesh>().text;

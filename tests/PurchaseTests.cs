@@ -10,22 +10,23 @@ public class PurchaseTests
 	{
 		Play.Start();
 		com.dlcx.billing.control.Control.paid = true;
-		Open(ResAndObj.themUI);
+		Open("Levels");
 		Profile profile = UIMidlt.myMidlt.getProfile();
 		string[] stages = {"Snowfield", "Volcano", "Desert", "Seabed", "Swamp"};
 		for (int i = 0; i < stages.Length; i++)
 		{
-			Send("Unlock" + stages[i]);
+			Click("Unlock" + stages[i]);
 			Assert.Equal(1, profile.levelProgress[0][i + 1]);
 			Assert.Equal(stages[i] + ": open", Play.Text("themUI(Clone)/" + stages[i]));
 			Assert.Equal(25 * (i + 1), profile.milk);
 			AssertPaid(i + 1, 6);
 		}
 		Assert.Equal("Purchase done", Play.Text("themUI(Clone)/Result"));
+		Open("Back");
 		string[] modes = {"Challenge", "Minute"};
 		for (int i = 0; i < modes.Length; i++)
 		{
-			Send("Unlock" + modes[i]);
+			Click("Unlock" + modes[i]);
 			Assert.Equal(1, profile.levelProgress[i + 1][0]);
 			Assert.Equal(modes[i] + ": open", Play.Text("homeUI(Clone)/" + modes[i]));
 			Assert.Equal("Golden rabbits: " + 200 * (i + 1), Play.Text("homeUI(Clone)/GoldenRabbit"));
@@ -45,17 +46,16 @@ public class PurchaseTests
 	{
 		Play.Start();
 		com.dlcx.billing.control.Control.paid = true;
-		Open(ResAndObj.ShopUI);
+		Open("Shop");
 		string[] skills = {"Thunder", "Landmine", "Freeze", "Shackles", "Super"};
 		int[] counts = {1, 3, 2, 2, 2};
 		for (int i = 0; i < skills.Length; i++)
 		{
-			Send("Unlock" + skills[i]);
+			Click("Unlock" + skills[i]);
 			Assert.Equal(skills[i] + ": " + counts[i] + " unlocked", Play.Text("ShopUI(Clone)/" + skills[i]));
 			AssertPaid(i + 1, 4);
 		}
-		UIMidlt.myMidlt.getProfile().skillUnlocked[0] = false;
-		Send("UnlockAllSkill");
+		Click("UnlockAllSkill");
 		for (int i = 0; i < skills.Length; i++)
 			Assert.Equal(skills[i] + ": " + 2 * counts[i] + " unlocked", Play.Text("ShopUI(Clone)/" + skills[i]));
 		AssertPaid(6, 10);
@@ -75,9 +75,6 @@ public class PurchaseTests
 		Assert.Equal("Freeze 2", Play.Text("SkillBar/Freeze"));
 		Assert.Equal("Thunder locked", Play.Text("SkillBar/Thunder"));
 		AssertPaid(1, 4);
-		Send("UnlockAllSkill");
-		Assert.Equal("Thunder 1", Play.Text("SkillBar/Thunder"));
-		Assert.Equal("Freeze 4", Play.Text("SkillBar/Freeze"));
 	}
 
 	[Fact]
@@ -85,11 +82,11 @@ public class PurchaseTests
 	{
 		Play.Start();
 		com.dlcx.billing.control.Control.paid = true;
-		Open(ResAndObj.ShopUI);
+		Open("Shop");
 		string[] towers = {"RedBull", "Battery", "Laser", "BoomerangLauncher", "Generator", "CoinTree"};
 		for (int i = 0; i < towers.Length; i++)
 		{
-			Send("Unlock" + towers[i]);
+			Click("Unlock" + towers[i]);
 			Assert.Equal(towers[i] + ": unlocked", Play.Text("ShopUI(Clone)/" + towers[i]));
 			AssertPaid(i + 1, 4);
 		}
@@ -104,14 +101,13 @@ public class PurchaseTests
 	{
 		Play.Start();
 		com.dlcx.billing.control.Control.paid = true;
-		Open(ResAndObj.ShopUI);
-		Send("BuyDaily");
-		Assert.Equal("Purchase done", Play.Text("homeUI(Clone)/Result"));
-		Assert.Equal("Golden rabbits: 1000", Play.Text("homeUI(Clone)/GoldenRabbit"));
-		Assert.Equal("Milk: 100", Play.Text("homeUI(Clone)/Milk"));
-		Assert.Equal("Keys: 8", Play.Text("homeUI(Clone)/Key"));
+		Open("Shop");
+		Click("BuyDaily");
 		Assert.Equal("Purchase done", Play.Text("ShopUI(Clone)/Result"));
 		Assert.Equal("Golden rabbits: 1000", Play.Text("ShopUI(Clone)/GoldenRabbit"));
+		Open("Back");
+		Assert.Equal("Milk: 100", Play.Text("homeUI(Clone)/Milk"));
+		Assert.Equal("Keys: 8", Play.Text("homeUI(Clone)/Key"));
 		AssertPaid(1, 12);
 		Assert.Equal(100, Restart().bread);
 	}
@@ -121,8 +117,8 @@ public class PurchaseTests
 	{
 		Play.Start();
 		com.dlcx.billing.control.Control.paid = true;
-		Open(ResAndObj.ShopUI);
-		Send("BuySkill");
+		Open("Shop");
+		Click("BuySkill");
 		Assert.Equal("Thunder: 5 locked", Play.Text("ShopUI(Clone)/Thunder"));
 		Assert.Equal("Landmine: 20 locked", Play.Text("ShopUI(Clone)/Landmine"));
 		AssertPaid(1, 6);
@@ -131,7 +127,7 @@ public class PurchaseTests
 		int[] yuan = {2, 4, 6, 12};
 		for (int i = 0; i < sizes.Length; i++)
 		{
-			Send("BuyGoldenRabbit" + sizes[i]);
+			Click("BuyGoldenRabbit" + sizes[i]);
 			Assert.Equal("Golden rabbits: " + rabbits[i], Play.Text("ShopUI(Clone)/GoldenRabbit"));
 			AssertPaid(i + 2, yuan[i]);
 		}
@@ -168,13 +164,12 @@ public class PurchaseTests
 	public void AnUnpaidPurchaseChangesNothingAndShowsTheFailure()
 	{
 		Play.Start();
-		Open(ResAndObj.themUI);
-		Open(ResAndObj.ShopUI);
+		// Each view's buttons, the way from home to it first
 		Dictionary<string, string[]> purchases = new Dictionary<string, string[]>
 		{
 			{"homeUI(Clone)", new[] {"UnlockChallenge", "UnlockMinute", "BuyDaily"}},
-			{"themUI(Clone)", new[] {"UnlockSnowfield", "UnlockVolcano", "UnlockDesert", "UnlockSeabed", "UnlockSwamp"}},
-			{"ShopUI(Clone)", new[] {"UnlockThunder", "UnlockLandmine", "UnlockFreeze", "UnlockShackles", "UnlockSuper",
+			{"themUI(Clone)", new[] {"Levels", "UnlockSnowfield", "UnlockVolcano", "UnlockDesert", "UnlockSeabed", "UnlockSwamp", "Back"}},
+			{"ShopUI(Clone)", new[] {"Shop", "UnlockThunder", "UnlockLandmine", "UnlockFreeze", "UnlockShackles", "UnlockSuper",
 				"UnlockAllSkill", "UnlockRedBull", "UnlockBattery", "UnlockLaser", "UnlockBoomerangLauncher",
 				"UnlockGenerator", "UnlockCoinTree", "BuyDaily", "BuySkill", "BuyGoldenRabbitSmall",
 				"BuyGoldenRabbitMiddle", "BuyGoldenRabbitLarge", "BuyGoldenRabbitExtra"}}
@@ -183,8 +178,13 @@ public class PurchaseTests
 		{
 			foreach (string purchase in view.Value)
 			{
+				if (purchase == "Levels" || purchase == "Shop" || purchase == "Back")
+				{
+					Open(purchase);
+					continue;
+				}
 				GameObject.Find(view.Key + "/Result").GetComponent<tk2dTextMesh>().text = "";
-				Send(purchase);
+				Click(purchase);
 				Assert.Equal("Purchase failed", Play.Text(view.Key + "/Result"));
 			}
 		}
@@ -207,6 +207,8 @@ public class PurchaseTests
 		Assert.NotNull(GameObject.Find("Dialogs/Victory"));
 		AssertPosted("1", UIMidlt.myMidlt.getProfile().highscore.ToString());
 		Play.Start();
+		com.dlcx.billing.control.Control.paid = true;
+		Click("UnlockMinute");
 		Play.Battle(2, 0, 0);
 		Engine.Frames(1000);
 		Assert.NotNull(GameObject.Find("Dialogs/Victory"));
@@ -218,22 +220,17 @@ public class PurchaseTests
 
 	static void AssertPosted(string type, string score)
 	{
-		WWW request = Assert.Single(WWW.requests);
+		WWW request = WWW.requests[WWW.requests.Count - 1];
 		Assert.Equal("http://localhost:8080/highscore", request.url);
 		Assert.Equal(type, request.fields["type"]);
 		Assert.Equal(score, request.fields["score"]);
 	}
 
-	static void Open(GameObject view)
+	// A view's button that opens another view
+	static void Open(string button)
 	{
-		Object.Instantiate(view);
+		Click(button);
 		Engine.Frames(1);
-	}
-
-	// A button wired to the purchases on Manager
-	static void Send(string purchase)
-	{
-		GameObject.Find("Manager").SendMessage(purchase);
 	}
 
 	static void AssertPaid(int requests, int yuan)

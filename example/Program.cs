@@ -42,9 +42,6 @@ public static class Program
 				UIMidlt.myMidlt.gkstate[i] = int.Parse(w[i + 1]);
 			UIMidlt.myMidlt.StartCoroutine("LoadBattle");
 			break;
-		case "send":
-			Find(w[1]).SendMessage(w[2], w.Length > 3 ? w[3] : null);
-			break;
 		case "click":
 			Find(w[1]).GetComponent<tk2dUIItem>().SimulateClick();
 			break;
@@ -66,7 +63,7 @@ public static class Program
 			Console.Write(Engine.Dump());
 			break;
 		default:
-			Console.WriteLine("commands: frames N, battle MODE STAGE LEVEL, send OBJECT METHOD [ARG], click OBJECT, swipe X1 Y1 X2 Y2, drag DX, key NAME, show");
+			Console.WriteLine("commands: frames N, battle MODE STAGE LEVEL, click OBJECT, swipe X1 Y1 X2 Y2, drag DX, key NAME, show");
 			break;
 		}
 	}

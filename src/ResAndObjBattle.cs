@@ -78,6 +78,7 @@ public static partial class ResAndObj {
 		GameObject pickUpNumber = NewChild(pickUp.transform, "Number");
 		pickUpNumber.transform.localPosition = new Vector3(40f, 0f, 0f);
 		pickUpNumber.AddComponent<NumberShower>();
+		pickUpNumber.AddComponent<MeshRenderer>();
 		GameObject number0 = NewChild(pickUpNumber.transform, "Number0");
 		number0.AddComponent<tk2dSprite>();
 		number0.AddComponent<MeshRenderer>();

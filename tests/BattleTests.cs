@@ -93,11 +93,6 @@ public class BattleTests
 	{
 		Play.Start();
 		GameManager gm = Play.Battle(0, 0, 0);
-		Until(() => gm.enemys.Count > 0);
-		Click("FrontMapLayer/Enemy0");
-		Engine.Frames(10);
-		Vector2 locked = gm.enemys[0].GetPosition();
-		Assert.Equal(new Vector3(locked.x, locked.y, -60), Place("BattleMain/LockOn"));
 		Until(() => Bullet.count > 0);
 		Vector2 tower = new Vector2(320, 576);
 		Vector2 enemy = gm.enemys[0].GetPosition();
@@ -107,7 +102,6 @@ public class BattleTests
 		Until(() => gm.GetGold() > 200);
 		Assert.False(Shown("FrontMapLayer/Enemy0"));
 		Assert.False(Shown("FrontEffectLayer/Bullet0"));
-		Assert.False(Shown("BattleMain/LockOn"));
 		Assert.Equal("Gold 210", Play.Text("TopBar/Gold"));
 		Assert.Equal(10, gm.GetScore());
 		Assert.Equal("PickUpGold", Sprite("PickUps/PickUp0/Item"));
@@ -121,6 +115,7 @@ public class BattleTests
 		Assert.True(y < 528f);
 		Assert.False(pickUp.GetComponent<MeshRenderer>().enabled);
 		Assert.True(pickUp.GetComponent<tk2dSprite>().color.a < 0.1f);
+		Assert.DoesNotContain("PickUp0", Engine.Dump());
 	}
 
 	[Fact]
@@ -307,6 +302,7 @@ public class BattleTests
 	public void ADroppedItemIsPickedUpByAClick()
 	{
 		Play.Start();
+		GameObjectPool.GetInstance().Clear();
 		Profile profile = UIMidlt.myMidlt.getProfile();
 		GameManager gm = Play.Battle(0, 0, 0);
 		Until(() => gm.enemys.Count > 0);

@@ -36,12 +36,6 @@ public static class Program
 		case "frames":
 			Engine.Frames(int.Parse(w[1]));
 			break;
-		case "battle":
-			// The level list's button: gkstate, then LoadBattle
-			for (int i = 0; i < 3; i++)
-				UIMidlt.myMidlt.gkstate[i] = int.Parse(w[i + 1]);
-			UIMidlt.myMidlt.StartCoroutine("LoadBattle");
-			break;
 		case "click":
 			Find(w[1]).GetComponent<tk2dUIItem>().SimulateClick();
 			break;
@@ -63,7 +57,7 @@ public static class Program
 			Console.Write(Engine.Dump());
 			break;
 		default:
-			Console.WriteLine("commands: frames N, battle MODE STAGE LEVEL, click OBJECT, swipe X1 Y1 X2 Y2, drag DX, key NAME, show");
+			Console.WriteLine("commands: frames N, click OBJECT, swipe X1 Y1 X2 Y2, drag DX, key NAME, show");
 			break;
 		}
 	}

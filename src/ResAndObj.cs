@@ -114,6 +114,16 @@ public static partial class ResAndObj {
 		PurchaseButtons(homeUI, "BuyDaily", "UnlockChallenge", "UnlockMinute");
 		NewButton(themUI.transform, "Back", themUI, "BackHome", 300, 0);
 		PurchaseButtons(themUI, "UnlockSnowfield", "UnlockVolcano", "UnlockDesert", "UnlockSeabed", "UnlockSwamp");
+		//关卡按钮：Level_模式_场景_关卡
+		int[][] levelCount = UIMidlt.myMidlt.levelCount;
+		for (int mode = 0; mode < levelCount.Length; mode++) {
+			for (int stage = 0; stage < levelCount[mode].Length; stage++) {
+				for (int level = 0; level < levelCount[mode][stage]; level++) {
+					NewButton(themUI.transform, "Level_" + mode + "_" + stage + "_" + level, themUI, "OnLevelClicked",
+						100 * level, -300 - 40 * (mode * 6 + stage));
+				}
+			}
+		}
 		NewButton(ShopUI.transform, "Back", ShopUI, "BackHome", 300, 0);
 		PurchaseButtons(ShopUI, "UnlockThunder", "UnlockLandmine", "UnlockFreeze", "UnlockShackles", "UnlockSuper",
 			"UnlockAllSkill", "UnlockRedBull", "UnlockBattery", "UnlockLaser", "UnlockBoomerangLauncher",

@@ -16,6 +16,15 @@ public class themscontral : MonoBehaviour
 		Destroy(gameObject);
 	}
 
+	//关卡按钮：按名字里的模式、场景、关卡进入，未开放的由LoadBattle挡下
+	private void OnLevelClicked(tk2dUIItem item)
+	{
+		string[] numbers = item.name.Split('_');
+		for (int i = 0; i < 3; i++)
+			UIMidlt.myMidlt.gkstate[i] = int.Parse(numbers[i + 1]);
+		UIMidlt.myMidlt.StartCoroutine("LoadBattle");
+	}
+
 	//购买结果
 	public void OnBuyResult(bool flag)
 	{

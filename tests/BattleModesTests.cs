@@ -11,7 +11,7 @@ public class BattleModesTests
 		com.dlcx.billing.control.Control.paid = true;
 		Click("UnlockChallenge");
 		Clear(1, 1);
-		GameManager gm = Play.Battle(1, 0, 1);
+		GameManager gm = Play.Battle(1, 1, 0);
 		Engine.Frames(1);
 		Assert.Equal("Snowfield", gm.GetStage());
 		Assert.Equal(0, gm.GetLevel());

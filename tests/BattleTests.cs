@@ -46,6 +46,7 @@ public class BattleTests
 		Click("Shop");
 		Engine.Frames(1);
 		Click("UnlockBattery");
+		Click("Back");
 		Clear(0, 1);
 		Play.Battle(0, 0, 1);
 		Assert.StartsWith("RoadCorner", Road(704, 172));

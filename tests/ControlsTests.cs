@@ -12,6 +12,7 @@ public class ControlsTests
 		Click("Shop");
 		Engine.Frames(1);
 		Click("UnlockBattery");
+		Click("Back");
 		GameManager gm = Play.Load(0, 0, 0);
 		foreach (string tower in new[] {"Eggplant", "Octopus", "Battery", "Sprinkler", "Slime"})
 			Click("TowerSelect/" + tower);

@@ -26,8 +26,6 @@ public class MenuTests
 	public void ALockedLevelStartsOnlyOnceAClearOrAPurchaseOpensIt()
 	{
 		Play.Start();
-		Click("Levels");
-		Engine.Frames(1);
 		Play.Load(0, 0, 1);
 		Play.Load(1, 0, 0);
 		Assert.False(Shown("BattleMain"));

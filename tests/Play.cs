@@ -17,11 +17,12 @@ static class Play
 		Engine.Frames(1);
 	}
 
-	// The level list's button, as the example's battle command: the tower select shows
+	// The level list's button, home's Levels first where the list isn't shown: the tower select shows
 	public static GameManager Load(int mode, int stage, int level)
 	{
-		UIMidlt.myMidlt.gkstate = new int[] {mode, stage, level};
-		UIMidlt.myMidlt.StartCoroutine("LoadBattle");
+		if (!Shown("themUI(Clone)"))
+			Click("Levels");
+		Click("Level_" + mode + "_" + stage + "_" + level);
 		Engine.Frames(2);
 		return GameManager.GetInstance();
 	}

@@ -90,6 +90,7 @@ public class PurchaseTests
 			Assert.Equal(towers[i] + ": unlocked", Play.Text("ShopUI(Clone)/" + towers[i]));
 			AssertPaid(i + 1, 4);
 		}
+		Click("Back");
 		Play.Battle(0, 0, 0);
 		string offer = ResAndObj.towerSelectDialog.text;
 		foreach (string tower in towers)

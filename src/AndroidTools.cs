@@ -86,7 +86,7 @@ public class AndroidTools
 
 	public string getCancelKeFu ()
 	{
-		return klass.CallStatic<string> ("getCancelExit");
+		return klass.CallStatic<string> ("getCancelKeFu");
 	}
 
 	public void refresh (string obj, string function)

@@ -423,12 +423,11 @@ public class Map {
 	//Incubate a wave of enemy minute for the map, usually called at the beginning of each wave
 	public void ToIncubateEnemyMinute(string stage, int level, int wave) {		
 		DataDictionary dataDictionary = DataDictionary.GetInstance();
-		// One list is created before the loop and passed to every route, so entries added for one
-		// route are still in it for the next.
-		List<char> combo = new List<char>();
 		
 		//Foreach route
 		foreach (Route route in routes) {
+			// Each route gets its own list
+			List<char> combo = new List<char>();
 			//If a ground route
 			if (!route.IsLairRoute()) {
 				//Get the enemy list

@@ -53,7 +53,7 @@ public class NumberShower : MonoBehaviour {
 		}
 		
 		//0 fill
-		for (int i=0; i<toDigit-numberIndex; i++) {
+		for (int i=numberIndex; i<toDigit; i++) {
 			numberIndex++;
 			GameObject number0 = GameObjectPool.GetInstance().Borrow("NumberShowerNumber");
 			if (number0==null) number0 = Instantiate(example) as GameObject;

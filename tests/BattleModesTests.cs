@@ -36,11 +36,11 @@ public class BattleModesTests
 		Assert.Equal(0, gm.GetWave());
 		Engine.Frames(624);
 		Assert.Equal(0, gm.GetWave());
-		// Wave 0: seven on the ground route; the lair's combo holds those seven and one of its own
-		Assert.Equal(15, Enemy.count);
+		// Wave 0: seven on the ground route, one from the lair
+		Assert.Equal(8, Enemy.count);
 		Engine.Frames(1);
 		Assert.Equal(1, gm.GetWave());
-		Until(() => Enemy.count == 16);
+		Until(() => Enemy.count == 9);
 		Assert.Equal(new Vector2(1344, 704), gm.enemys[gm.enemys.Count - 1].GetPosition());
 
 		// No enemy left, but the lair's route is active: no clear
@@ -120,7 +120,7 @@ public class BattleModesTests
 		Assert.Null(GameObject.Find("Enemy0"));
 		Engine.Frames(100);
 		// The lair's first enemy has gone round its loop: none is lost
-		Assert.Equal(15, gm.enemys.Count);
+		Assert.Equal(8, gm.enemys.Count);
 		Assert.True(gm.IsGamePlaying());
 		Assert.NotNull(GameObject.Find("Enemy0"));
 	}

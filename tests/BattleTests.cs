@@ -108,6 +108,12 @@ public class BattleTests
 		Assert.Equal("PickUpGold", Sprite("PickUps/PickUp0/Item"));
 		Assert.Equal("Number0", Sprite("PickUp0/Number/Number1"));
 		Assert.Equal("Number1", Sprite("PickUp0/Number/Number2"));
+		// Padded with zeros up to toDigit
+		NumberShower shower = GameObject.Find("PickUp0/Number").GetComponent<NumberShower>();
+		shower.toDigit = 5;
+		shower.Show(7);
+		Assert.Equal("Number0", Sprite("PickUp0/Number/Number5"));
+		shower.toDigit = 0;
 		GameObject pickUp = GameObject.Find("PickUps/PickUp0");
 		float y = pickUp.transform.localPosition.y;
 		Assert.True(pickUp.GetComponent<MeshRenderer>().enabled);

@@ -46,6 +46,11 @@ namespace com.dlcx.billing.control
 			return "cancel";
 		}
 
+		public static string getCancelKeFu()
+		{
+			return "cancel";
+		}
+
 		public static void refresh(string obj, string function)
 		{
 			UnityPlayer.UnitySendMessage(obj, function, getRefresh());

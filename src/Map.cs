@@ -96,7 +96,7 @@ public class Map {
 			rabbitObj.GetComponent<tk2dSpriteAnimator>().Library = ResAndObj.stageAnimation;
 			rabbitObj.GetComponent<tk2dSpriteAnimator>().Play("Rabbit");
 			
-			SetGridType(rabbitGrid, 3);
+			SetGridType(rabbitGrid, (int)GridType.Rabbit);
 		}
 		
 		/*---ROUTES---*/
@@ -230,7 +230,7 @@ public class Map {
 				Integer2 grid = routes[i].GetStartGrid();
 				startPointObj.transform.localPosition = GetPositionByGrid(grid);
 				// Only ground start points occupy the grid; lair starts are not marked here.
-				SetGridType(grid, 4);
+				SetGridType(grid, (int)GridType.StartPoint);
 				
 				if (startPointObjs==null) startPointObjs = new List<GameObject>();
 				startPointObjs.Add(startPointObj);
@@ -260,7 +260,7 @@ public class Map {
 			portalObj.GetComponent<tk2dSprite>().SetSprite("Portal0" + portal.direction);
 			
 			portalObjs.Add(portalObj);
-			SetGridType(portal.grid, 5);
+			SetGridType(portal.grid, (int)GridType.Portal);
 		}
 		
 		/*---OBSTACLE---*/
@@ -461,11 +461,11 @@ public class Map {
 	
 	private void LoadObstacleCompensation(Obstacle obstacle, XmlReader obstacleNode) {
 		//Add compensation factor
-		int compention = 1;
+		int compensation = 1;
 		// Defaults to 1 when the node is absent. Bomb is always set explicitly, while Time is set
 		// only when present.
-		if (obstacleNode.IsNodeExist("CompensationFactor")) compention = obstacleNode.ReadInt("CompensationFactor");
-		obstacle.SetCompensation(compention);
+		if (obstacleNode.IsNodeExist("CompensationFactor")) compensation = obstacleNode.ReadInt("CompensationFactor");
+		obstacle.SetCompensation(compensation);
 		
 		//Bomb
 		if (obstacleNode.IsNodeExist("Bomb")) obstacle.SetBomb(true);

@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour
 	private bool bossAward;
 
 	/* About selected towers */
-	private string[] selecetedTowers;
+	private string[] selectedTowers;
 
 	/* About enemy number */
 	private float enemyScopeStart;
@@ -556,9 +556,9 @@ public class GameManager : MonoBehaviour
 		gold = mapXml.ReadInt("InitGold", levelStr, stage, modeStr);
 		towerNumber = mapXml.ReadInt("TowerNumber", levelStr, stage, modeStr);
 		/* Select towers */
-		if (selecetedTowers == null)
+		if (selectedTowers == null)
 		{
-			selecetedTowers = new string[towerNumber];
+			selectedTowers = new string[towerNumber];
 		}
 		ClearLockOn();
 		clearCounter = -1;
@@ -721,7 +721,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		//Towers reset
-		selecetedTowers = null;
+		selectedTowers = null;
 
 		//Next level
 		GameStart(modeNumber, stageStr, levelNumber);
@@ -751,7 +751,7 @@ public class GameManager : MonoBehaviour
             }
 		}
 		if (towerSelectGuide)
-			selecetedTowers = null;
+			selectedTowers = null;
 		int modeNumber = UIMidlt.myMidlt.gkstate[0];
 		int stageNumber = UIMidlt.myMidlt.gkstate[1];
 		string stageStr = string.Empty;
@@ -1674,7 +1674,7 @@ public class GameManager : MonoBehaviour
 		{
 			tk2dSpriteAnimator animator = thunder.transform.GetChild(i).GetComponent<tk2dSpriteAnimator>();
 			// Children start at staggered points so the strikes do not play together.
-			animator.PlayFrom(1f * (1f - (float)i / (float)thunder.transform.childCount));
+			animator.PlayFrom(1f * (1f - (float)i / thunder.transform.childCount));
 			animator.AnimationCompleted = delegate (tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
 			{
 				// Destroyed when all but one child have finished.
@@ -1708,7 +1708,7 @@ public class GameManager : MonoBehaviour
 		for (int i = 0; i < freeze.transform.childCount; i++)
 		{
 			tk2dSpriteAnimator animator = freeze.transform.GetChild(i).GetComponent<tk2dSpriteAnimator>();
-			animator.PlayFrom(0.5f * (1f - (float)i / (float)freeze.transform.childCount));
+			animator.PlayFrom(0.5f * (1f - (float)i / freeze.transform.childCount));
 			animator.AnimationCompleted = delegate (tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
 			{
 				if (++freezeCount >= freeze.transform.childCount - 1)
@@ -1835,7 +1835,7 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < thunder.transform.childCount; i++)
         {
             tk2dSpriteAnimator animator = thunder.transform.GetChild(i).GetComponent<tk2dSpriteAnimator>();
-            animator.PlayFrom(1f * (1f - (float)i / (float)thunder.transform.childCount));
+            animator.PlayFrom(1f * (1f - (float)i / thunder.transform.childCount));
             animator.AnimationCompleted = delegate (tk2dSpriteAnimator arg1, tk2dSpriteAnimationClip arg2)
             {
                 if (++thunderCount >= thunder.transform.childCount - 1)
@@ -1981,7 +1981,7 @@ public class GameManager : MonoBehaviour
 	 */
 	public string[] GetSelectedTowers()
 	{
-		return selecetedTowers;
+		return selectedTowers;
 	}
 	/** 
 	 * Set game speed 

@@ -80,10 +80,10 @@ public abstract class GameEntity {
 	}
 	
 	/// <summary>
-	/// An effect on frontEffectLayer playing the clip type; flag destroys it when its clip ends,
+	/// An effect on frontEffectLayer playing the clip type; autoDestroy destroys it when its clip ends,
 	/// follow is the entity it keeps to.
 	/// </summary>
-	public static GameObject GenerateEffect(string type, Vector2 position, float size, bool flag, GameEntity follow = null) {
+	public static GameObject GenerateEffect(string type, Vector2 position, float size, bool autoDestroy, GameEntity follow = null) {
 		GameObject effect = UnityEngine.Object.Instantiate(ResAndObj.effect) as GameObject;
 		effect.name = type;
 		effect.transform.parent = ResAndObj.frontEffectLayer;
@@ -92,7 +92,7 @@ public abstract class GameEntity {
 		effect.GetComponent<FollowEntity>().entity = follow;
 		tk2dSpriteAnimator animator = effect.GetComponent<tk2dSpriteAnimator>();
 		animator.Play(type);
-		if (flag) {
+		if (autoDestroy) {
 			animator.AnimationCompleted = delegate (tk2dSpriteAnimator a, tk2dSpriteAnimationClip clip) {
 				UnityEngine.Object.Destroy(effect);
 			};

@@ -28,8 +28,8 @@ public class PickUpController : MonoBehaviour {
             yield return 0;
         }
 
-        foreach (MeshRenderer rander in GetComponentsInChildren<MeshRenderer>()) {
-            rander.enabled = false;
+        foreach (MeshRenderer renderer in GetComponentsInChildren<MeshRenderer>()) {
+            renderer.enabled = false;
         }
     }
 
